@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class InfSwipeGesture : MonoBehaviour {
+	public WaveManager waveManager;
+	
+	void OnEnable(){
+		Debug.Log("Registering finger gesture events from C# script");
+		FingerGestures.OnFingerSwipe += FingerGestures_OnFingerSwipe;
+	}
+	void OnDisable() {
+		FingerGestures.OnFingerSwipe -= FingerGestures_OnFingerSwipe;
+	}
+	
+	void FingerGestures_OnFingerSwipe(int fingerIndex, Vector2 startPos, FingerGestures.SwipeDirection direction, float velocity) {
+		//swipe direction: 8 = up, 2 = left, 1 = right, 4 = down
+		
+		if (direction == FingerGestures.SwipeDirection.Up){
+			waveManager.currentSwipeType = WaveManager.SwipeType.Up;
+		}	
+		else if (direction == FingerGestures.SwipeDirection.Left){
+			waveManager.currentSwipeType = WaveManager.SwipeType.Left;
+		}	
+		else if (direction == FingerGestures.SwipeDirection.Right){
+			waveManager.currentSwipeType = WaveManager.SwipeType.Right;
+		}	
+		else if (direction == FingerGestures.SwipeDirection.Down){
+			waveManager.currentSwipeType = WaveManager.SwipeType.Down;
+		}	
+
+	}	
+}
