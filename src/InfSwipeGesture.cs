@@ -15,16 +15,16 @@ public class InfSwipeGesture : MonoBehaviour {
 		//swipe direction: 8 = up, 2 = left, 1 = right, 4 = down
 		
 		if (direction == FingerGestures.SwipeDirection.Up){
-			waveManager.currentSwipeType = WaveManager.SwipeType.Up;
+			waveManager.currentSwipeType = (int)InputManager.SwipeType.Up;
 		}	
 		else if (direction == FingerGestures.SwipeDirection.Left){
-			waveManager.currentSwipeType = WaveManager.SwipeType.Left;
+			waveManager.currentSwipeType = (int)InputManager.SwipeType.Left;
 		}	
 		else if (direction == FingerGestures.SwipeDirection.Right){
-			waveManager.currentSwipeType = WaveManager.SwipeType.Right;
+			waveManager.currentSwipeType = (int)InputManager.SwipeType.Right;
 		}	
 		else if (direction == FingerGestures.SwipeDirection.Down){
-			waveManager.currentSwipeType = WaveManager.SwipeType.Down;
+			waveManager.currentSwipeType = (int)InputManager.SwipeType.Down;
 		}	
 
 	}	

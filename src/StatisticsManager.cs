@@ -292,8 +292,8 @@ public class StatisticsManager : MonoBehaviour
 		if(!Hero.hero) { return; }
 
 		foreach(QuestManager.Quest q in QuestManager.activeQuests) {
-			if(q == null || q.completed || q.type != QuestManager.Quest.QuestType.AliveFor1Second) { continue; }
-			if(q.level != QuestManager.Quest.Level.AnyLevel && q.level != QuestManager.currentLevel) { continue; }
+			if(q == null || q.completed || q.type != QuestManager.Quest.QuestType.SurviveForNumSeconds) { continue; }
+			if(q.level != QuestManager.Quest.QuestLevel.Any && q.level != QuestManager.currentLevel) { continue; }
 
 			if(StatisticsManager.aliveForSeconds >= q.integerValue) {
 				q.completed = true;
@@ -302,7 +302,7 @@ public class StatisticsManager : MonoBehaviour
 		}
 		foreach(QuestManager.Quest q in QuestManager.activeQuests) {
 			if(q == null || q.completed || q.type != QuestManager.Quest.QuestType.DefeatNumInvaders) { continue; }
-			if(q.level != QuestManager.Quest.Level.AnyLevel && q.level != QuestManager.currentLevel) { continue; }
+			if(q.level != QuestManager.Quest.QuestLevel.Any && q.level != QuestManager.currentLevel) { continue; }
 			
 			if(StatisticsManager.enemiesDefeated >= q.integerValue) {
 				q.completed = true;
@@ -311,7 +311,7 @@ public class StatisticsManager : MonoBehaviour
 		}
 		foreach(QuestManager.Quest q in QuestManager.activeQuests) {
 			if(q == null || q.completed || q.type != QuestManager.Quest.QuestType.DefeatNumInvadersNoBloodRage) { continue; }
-			if(q.level != QuestManager.Quest.Level.AnyLevel && q.level != QuestManager.currentLevel) { continue; }
+			if(q.level != QuestManager.Quest.QuestLevel.Any && q.level != QuestManager.currentLevel) { continue; }
 			
 			if(StatisticsManager.enemiesDefeatedNoRage >= q.integerValue) {
 				q.completed = true;
@@ -320,7 +320,7 @@ public class StatisticsManager : MonoBehaviour
 		}
 		foreach(QuestManager.Quest q in QuestManager.activeQuests) {
 			if(q == null || q.completed || q.type != QuestManager.Quest.QuestType.LootNumObjects) { continue; }
-			if(q.level != QuestManager.Quest.Level.AnyLevel && q.level != QuestManager.currentLevel) { continue; }
+			if(q.level != QuestManager.Quest.QuestLevel.Any && q.level != QuestManager.currentLevel) { continue; }
 			
 			if(q.lootObject == QuestManager.Quest.QuestLootObject.Amphora && SaveState.questSaveStrings["AmphoraPickedUp" + q.level.ToString()] >= q.integerValue) {
 				q.completed = true;
@@ -338,7 +338,7 @@ public class StatisticsManager : MonoBehaviour
 		}
 		foreach(QuestManager.Quest q in QuestManager.activeQuests) {
 			if(q == null || q.completed || q.type != QuestManager.Quest.QuestType.BloodRageTotal) { continue; }
-			if(q.level != QuestManager.Quest.Level.AnyLevel && q.level != QuestManager.currentLevel) { continue; }
+			if(q.level != QuestManager.Quest.QuestLevel.Any && q.level != QuestManager.currentLevel) { continue; }
 			
 			if(SaveState.questSaveStrings["TimesEnteredBloodRage" + q.level.ToString()] >= q.integerValue) {
 				q.completed = true;
@@ -347,7 +347,7 @@ public class StatisticsManager : MonoBehaviour
 		}
 		foreach(QuestManager.Quest q in QuestManager.activeQuests) {
 			if(q == null || q.completed || q.type != QuestManager.Quest.QuestType.WalkNumMetersTotal) { continue; }
-			if(q.level != QuestManager.Quest.Level.AnyLevel && q.level != QuestManager.currentLevel) { continue; }
+			if(q.level != QuestManager.Quest.QuestLevel.Any && q.level != QuestManager.currentLevel) { continue; }
 			
 			if(SaveState.questSaveStrings["MetersWalked" + q.level.ToString()] >= q.integerValue) {
 				q.completed = true;
@@ -356,7 +356,7 @@ public class StatisticsManager : MonoBehaviour
 		}
 		foreach(QuestManager.Quest q in QuestManager.activeQuests) {
 			if(q == null || q.completed || q.type != QuestManager.Quest.QuestType.SurviveArrowHail) { continue; }
-			if(q.level != QuestManager.Quest.Level.AnyLevel && q.level != QuestManager.currentLevel) { continue; }
+			if(q.level != QuestManager.Quest.QuestLevel.Any && q.level != QuestManager.currentLevel) { continue; }
 			
 			if(SaveState.questSaveStrings["ArrowHailsSurvived" + q.level.ToString()] >= q.integerValue) {
 				q.completed = true;
@@ -365,7 +365,7 @@ public class StatisticsManager : MonoBehaviour
 		}
 		foreach(QuestManager.Quest q in QuestManager.activeQuests) {
 			if(q == null || q.completed || q.type != QuestManager.Quest.QuestType.DieBetweenSeconds) { continue; }
-			if(q.level != QuestManager.Quest.Level.AnyLevel && q.level != QuestManager.currentLevel) { continue; }
+			if(q.level != QuestManager.Quest.QuestLevel.Any && q.level != QuestManager.currentLevel) { continue; }
 
 			if(StatisticsManager.heroDead && Mathf.FloorToInt(waveManager.heroController.DistanceTravelled) >= q.integerValue && Mathf.FloorToInt(waveManager.heroController.DistanceTravelled) <= q.integerValue2) {
 				q.completed = true;
@@ -374,7 +374,7 @@ public class StatisticsManager : MonoBehaviour
 		}
 		foreach(QuestManager.Quest q in QuestManager.activeQuests) {
 			if(q == null || q.completed || q.type != QuestManager.Quest.QuestType.ResurrectNumTimesSingleBattle) { continue; }
-			if(q.level != QuestManager.Quest.Level.AnyLevel && q.level != QuestManager.currentLevel) { continue; }
+			if(q.level != QuestManager.Quest.QuestLevel.Any && q.level != QuestManager.currentLevel) { continue; }
 			
 			if(StatisticsManager.timesResurrected >= q.integerValue) {
 				q.completed = true;
@@ -383,7 +383,7 @@ public class StatisticsManager : MonoBehaviour
 		}
 		foreach(QuestManager.Quest q in QuestManager.activeQuests) {
 			if(q == null || q.completed || q.type != QuestManager.Quest.QuestType.ReachNumMeters) { continue; }
-			if(q.level != QuestManager.Quest.Level.AnyLevel && q.level != QuestManager.currentLevel) { continue; }
+			if(q.level != QuestManager.Quest.QuestLevel.Any && q.level != QuestManager.currentLevel) { continue; }
 			if(Mathf.FloorToInt(waveManager.heroController.DistanceTravelled) >= q.integerValue) {
 				q.completed = true;
 				QuestPopup.questPopup.popups.Enqueue(SaveState.txt["completedQuest"].ToUpper() + "\n" + q.questName);
@@ -391,7 +391,7 @@ public class StatisticsManager : MonoBehaviour
 		}
 		foreach(QuestManager.Quest q in QuestManager.activeQuests) {
 			if(q == null || q.completed || q.type != QuestManager.Quest.QuestType.CompleteNumWaves) { continue; }
-			if(q.level != QuestManager.Quest.Level.AnyLevel && q.level != QuestManager.currentLevel) { continue; }
+			if(q.level != QuestManager.Quest.QuestLevel.Any && q.level != QuestManager.currentLevel) { continue; }
 			
 			if(StatisticsManager.wavesCompleted >= q.integerValue) {
 				q.completed = true;
@@ -400,7 +400,7 @@ public class StatisticsManager : MonoBehaviour
 		}
 		foreach(QuestManager.Quest q in QuestManager.activeQuests) {
 			if(q == null || q.completed || q.type != QuestManager.Quest.QuestType.CompleteNumWavesNoHit) { continue; }
-			if(q.level != QuestManager.Quest.Level.AnyLevel && q.level != QuestManager.currentLevel) { continue; }
+			if(q.level != QuestManager.Quest.QuestLevel.Any && q.level != QuestManager.currentLevel) { continue; }
 			
 			if(StatisticsManager.wavesCompletedNoHit >= q.integerValue) {
 				q.completed = true;
@@ -413,7 +413,7 @@ public class StatisticsManager : MonoBehaviour
 	{
 		foreach(QuestManager.Quest q in QuestManager.activeQuests) {
 			if(q == null || q.completed || q.type != QuestManager.Quest.QuestType.LootNumObjects) { continue; }
-			if(q.level != QuestManager.Quest.Level.AnyLevel && q.level != QuestManager.currentLevel) { continue; }
+			if(q.level != QuestManager.Quest.QuestLevel.Any && q.level != QuestManager.currentLevel) { continue; }
 			if(q.lootObject != qlo) { continue; }
 
 			if(qlo == QuestManager.Quest.QuestLootObject.Amphora) {

@@ -1,0 +1,5 @@
+public enum PublisherType {
+	Google,
+	Amazon,
+	Apple
+}

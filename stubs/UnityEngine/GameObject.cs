@@ -1,0 +1,195 @@
+// Stand-in for the Unity engine's GameObject, not the engine.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public sealed class GameObject : Object
+	{
+		internal List<Component> components = new List<Component>();
+		internal Transform tf;
+		internal bool activeFlag = true;
+		internal bool isAsset;
+		internal bool keepOnLoad;
+		internal string tagName = "Untagged";
+		public int layer;
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name) : this(name, true) { }
+		public GameObject(string name, params Type[] components) : this(name, true)
+		{
+			foreach (Type t in components) AddComponent(t);
+		}
+		internal GameObject(string name, bool withTransform)
+		{
+			this.name = name;
+			if (withTransform)
+			{
+				tf = new Transform();
+				tf.owner = this;
+				this.components.Add(tf);
+			}
+			EngineHost.Register(this);
+		}
+
+		public Transform transform { get { return tf; } }
+		public GameObject gameObject { get { return this; } }
+		public string tag { get { return tagName; } set { tagName = value; } }
+		public bool CompareTag(string t) { return tagName == t; }
+
+		public bool activeSelf { get { return activeFlag; } }
+		public bool activeInHierarchy { get { return activeFlag && (tf.par == null || tf.par.gameObject.activeInHierarchy); } }
+		// Unity 4: the old property reads the state in the hierarchy and sets the object's own state.
+		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+		// In the running scene, awake and updated (assets never are).
+		internal bool Live { get { return !destroyed && !isAsset && activeInHierarchy; } }
+
+		public void SetActive(bool value)
+		{
+			if (activeFlag == value) return;
+			EngineHost.ChangeActivation(tf, delegate { activeFlag = value; });
+		}
+		public void SetActiveRecursively(bool state)
+		{
+			EngineHost.ChangeActivation(tf, delegate { SetFlagDeep(tf, state); });
+		}
+		static void SetFlagDeep(Transform t, bool state)
+		{
+			t.gameObject.activeFlag = state;
+			foreach (Transform c in t.children) SetFlagDeep(c, state);
+		}
+
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public Component AddComponent(string className)
+		{
+			foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+				foreach (Type t in a.GetTypes())
+					if (t.Name == className && typeof(Component).IsAssignableFrom(t)) return AddComponent(t);
+			Debug.LogError("AddComponent: class '" + className + "' not found");
+			return null;
+		}
+		public Component AddComponent(Type type)
+		{
+			Component c = (Component)Activator.CreateInstance(type, true);
+			c.owner = this;
+			components.Add(c);
+			if (Live) EngineHost.Wake(c);
+			return c;
+		}
+
+		public T GetComponent<T>() where T : Component { return GetComponent(typeof(T)) as T; }
+		public Component GetComponent(Type type)
+		{
+			foreach (Component c in components)
+				if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+			return null;
+		}
+		public Component GetComponent(string type)
+		{
+			foreach (Component c in components)
+				if (!c.destroyed && c.GetType().Name == type) return c;
+			return null;
+		}
+		public T[] GetComponents<T>() where T : Component
+		{
+			List<T> l = new List<T>();
+			foreach (Component c in components) if (!c.destroyed && c is T) l.Add((T)c);
+			return l.ToArray();
+		}
+		public Component[] GetComponents(Type type)
+		{
+			List<Component> l = new List<Component>();
+			foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) l.Add(c);
+			return l.ToArray();
+		}
+		public T GetComponentInChildren<T>() where T : Component { return GetComponentInChildren(typeof(T)) as T; }
+		public Component GetComponentInChildren(Type type)
+		{
+			Component[] all = GetComponentsInChildren(type, false);
+			return all.Length > 0 ? all[0] : null;
+		}
+		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
+		{
+			Component[] all = GetComponentsInChildren(typeof(T), includeInactive);
+			T[] r = new T[all.Length];
+			for (int i = 0; i < all.Length; i++) r[i] = (T)all[i];
+			return r;
+		}
+		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+		{
+			List<Component> l = new List<Component>();
+			Collect(tf, type, includeInactive, l);
+			return l.ToArray();
+		}
+		static void Collect(Transform t, Type type, bool includeInactive, List<Component> l)
+		{
+			if (!includeInactive && !t.gameObject.activeInHierarchy) return;
+			foreach (Component c in t.gameObject.components) if (!c.destroyed && type.IsInstanceOfType(c)) l.Add(c);
+			foreach (Transform ch in t.children) Collect(ch, type, includeInactive, l);
+		}
+
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Camera camera { get { return GetComponent<Camera>(); } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
+		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
+		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
+		public Collider collider { get { return GetComponent<Collider>(); } }
+		public Light light { get { return GetComponent<Light>(); } }
+
+		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			int n = EngineHost.Deliver(this, methodName, value);
+			if (n == 0 && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
+		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			int n = Broadcast(tf, methodName, parameter);
+			if (n == 0 && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+		}
+		static int Broadcast(Transform t, string m, object p)
+		{
+			int n = EngineHost.Deliver(t.gameObject, m, p);
+			foreach (Transform c in t.children.ToArray()) n += Broadcast(c, m, p);
+			return n;
+		}
+		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			int n = 0;
+			for (Transform t = tf; t != null; t = t.par) n += EngineHost.Deliver(t.gameObject, methodName, value);
+			if (n == 0 && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+
+		// Finds an active scene object by name, or by a path "A/B/C" through the hierarchy.
+		public static GameObject Find(string name)
+		{
+			string[] parts = name.Split('/');
+			bool rooted = name.StartsWith("/");
+			int first = rooted ? 1 : 0;
+			foreach (GameObject go in EngineHost.SceneObjects())
+			{
+				if (go.name != parts[first] || (rooted && go.tf.par != null)) continue;
+				Transform t = go.tf;
+				for (int i = first + 1; i < parts.Length && t != null; i++) t = t.Find(parts[i]);
+				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+			}
+			return null;
+		}
+		public static GameObject FindWithTag(string tag)
+		{
+			foreach (GameObject go in EngineHost.SceneObjects())
+				if (go.tagName == tag && go.activeInHierarchy) return go;
+			return null;
+		}
+		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
+	}
+}

@@ -1,0 +1,203 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Issue 6: the code's test screens, its input variants and the editor helpers.
+public class TestScreenTests {
+	static T Find<T>() where T : Component { return (T)Object.FindObjectOfType(typeof(T)); }
+
+	static GameObject Named(string name) { return EngineHost.SceneObjects().First(g => g.name == name); }
+
+	static void Open(string scene) {
+		TestHost.Fresh();
+		List<string> l = Logged(() => Host.Start(scene));
+		if (!EngineHost.SceneObjects().Any()) throw new System.Exception(string.Join("\n", l));
+	}
+
+	// A press held at a screen point for the given frames (no release).
+	static void Hold(float x, float y, int frames) {
+		Input.SetPointer(new Vector3(x, y, 0), true);
+		TestHost.Frames(frames);
+	}
+
+	[Fact]
+	public void AnimTestScreen_LoopsTheStanceAndFollowsTheRoot() {
+		Open("AnimTestScreen");
+		TestHost.Frames(1);
+		Transform hero = Named("Hero").transform;
+		Animation invader = Named("Invader").animation;
+		Assert.Equal(1.25f, invader["doubleparryslash"].speed);
+		Assert.True(invader.isPlaying);
+		TestHost.Wait(2.5f);
+		// fightingStance lasts 1 s; each time it ends the hero steps up to his root, 1 unit ahead.
+		Assert.InRange(hero.position.x, 1.9f, 2.1f);
+		Assert.True(hero.animation.IsPlaying("fightingStance"));
+		// 1.5 s at 1.25 speed: over after 1.2 s.
+		Assert.False(invader.isPlaying);
+	}
+
+	[Fact]
+	public void ShowMove_TurnsAtTheStops() {
+		Open("ShowMove");
+		Transform mover = Named("Mover").transform, showMover = Named("ShowMover").transform;
+		TestHost.Wait(5f);
+		// 25 units a second: the upper stop (100) is reached after 4 s, then back down.
+		Assert.InRange(mover.position.y, 70f, 80f);
+		Assert.InRange(showMover.position.x, 70f, 80f);
+		// Down to the lower stop (-100) at 12 s, then up again.
+		TestHost.Wait(8f);
+		Assert.InRange(mover.position.y, -80f, -70f);
+	}
+
+	[Fact]
+	public void StressTestScreen_SlidersAndTogglesSwitchWhatTheyName() {
+		Open("StressTestScreen");
+		Assert.Empty(Host.Look("Enemy"));
+		Assert.Empty(Host.Look("Particles"));
+		Host.Execute("tap ToggleSliders");
+		Assert.True(Find<StressTestScreen>().slidersOn);
+		// Particles and props start at full.
+		Assert.Equal(2, Host.Look("Particles").Count);
+		// Enemies slider: GUI rect (60,30,400,20); 2/3 of its width is two enemies of three.
+		Hold(60 + 400 * 2 / 3f, Screen.height - 40, 1);
+		Input.SetPointer(Vector3.zero, false);
+		TestHost.Frames(1);
+		Assert.Equal(new[] { "Enemy0 (shown)", "Enemy1 (shown)" }, Host.Look("Enemy"));
+		// Blood rage toggle at (60,310,40,40): the camera stops drawing the background.
+		Hold(80, Screen.height - 330, 1);
+		Input.SetPointer(Vector3.zero, false);
+		TestHost.Frames(1);
+		Assert.True(Named("BloodRage").active);
+		Assert.False(Find<MainSceneCamera>().drawBackground);
+		// Camera angle slider at (60,230,400,20): the last of three angles.
+		Hold(459, Screen.height - 240, 1);
+		Assert.Equal(Named("Shot2").transform.position, Named("MainCamera").transform.position);
+	}
+
+	[Fact]
+	public void TiledScrolling_RecyclesStripsAheadAndFKeyPlaysTheSlash() {
+		Open("TiledScrolling");
+		TiledScrollingManager manager = Find<TiledScrollingManager>();
+		TestHost.Wait(12f);
+		// Strips behind left play and others were laid 10 units on past the last one.
+		float[] xs = manager.landscapes.Where(l => l.inPlay).Select(l => l.transform.position.x).OrderBy(x => x).ToArray();
+		Assert.Equal(5, xs.Length);
+		Assert.True(xs[4] > 40f);
+		for (int i = 1; i < xs.Length; i++) Assert.Equal(10f, xs[i] - xs[i - 1], 3);
+		Host.Execute("key f");
+		Assert.True(manager.followRoot);
+		Assert.True(manager.hero.IsPlaying("doubleParrySlash1"));
+		TestHost.Wait(2f);
+		Assert.False(manager.followRoot);
+	}
+
+	[Fact]
+	public void ScrollingScene_GroundsLoopAndPropsStayInBounds() {
+		Open("ScrollingScene");
+		ScrollingSceneManager manager = Find<ScrollingSceneManager>();
+		TestHost.Wait(2.8f);
+		// The camera is past x 65: each ground behind it was moved three widths ahead.
+		Assert.Equal(new[] { 60f, 70f, 80f }, manager.neargrounds.Select(t => t.position.x).OrderBy(x => x).ToArray());
+		foreach (RandomizedProp p in manager.neargroundProps.Concat(manager.neargroundPropsBackward).Concat(manager.midgroundProps)) {
+			Assert.InRange(p.transform.localPosition.x, -0.45f, 0.45f);
+			Assert.InRange(p.transform.localPosition.z, -0.45f, 0.45f);
+			Assert.InRange(p.transform.localPosition.y, 0f, 0.1f);
+		}
+	}
+
+	static List<string> Logged(System.Action run) {
+		List<string> lines = new List<string>();
+		EngineHost.log = lines.Add;
+		try { run(); } finally { EngineHost.log = System.Console.Out.WriteLine; }
+		return lines;
+	}
+
+	[Fact]
+	public void SwipeReader_PassesAStraightLineAndFailsAShortOne() {
+		Open("SwipeReader");
+		// The host's swipe is 240 pixels: released before the 300 the reader asks for.
+		Assert.Contains("failed swipe!", Logged(() => Host.Execute("swipe right")));
+		SwipeReader reader = Find<SwipeReader>();
+		reader.swipeState = SwipeReader.SwipeState.FirstLine;
+		Assert.Contains("succeeded swipe!", Logged(() => {
+			for (int i = 0; i <= 7; i++) Hold(200 + 50 * i, 400, 1);
+		}));
+	}
+
+	[Fact]
+	public void SwipeReader_TurnsToTheNextLine() {
+		Open("SwipeReader");
+		SwipeReader reader = Find<SwipeReader>();
+		reader.currentSwipePattern = reader.swipePatterns[1];
+		List<string> log = Logged(() => {
+			for (int i = 0; i <= 7; i++) Hold(200 + 50 * i, 600, 1);
+			for (int i = 1; i <= 8; i++) Hold(550, 600 - 50 * i, 1);
+		});
+		Assert.Contains("turning!", log);
+		Assert.Equal("succeeded swipe!", log.Last(l => l.EndsWith("swipe!")));
+		// A wrong turn (up instead of down) fails.
+		reader.swipeState = SwipeReader.SwipeState.FirstLine;
+		Input.SetPointer(Vector3.zero, false);
+		TestHost.Frames(1);
+		log = Logged(() => {
+			for (int i = 0; i <= 7; i++) Hold(200 + 50 * i, 200, 1);
+			for (int i = 1; i <= 4; i++) Hold(550, 200 + 60 * i, 1);
+		});
+		Assert.Contains("failed swipe!", log);
+	}
+
+	class SwipedRecorder : MonoBehaviour {
+		public List<int> got = new List<int>();
+		void Swiped(int direction) { got.Add(direction); }
+	}
+
+	[Fact]
+	public void SwipeInput_TouchSwipeBroadcastsItsDirectionAndCursorSparksWhenStill() {
+		Open("SwipeInput");
+		SwipedRecorder recorder = Named("Cursor").AddComponent<SwipedRecorder>();
+		foreach (string dir in new[] { "up", "down", "left", "right" }) Host.Execute("swipe " + dir);
+		Assert.Equal(new List<int> { 0, 1, 2, 3 }, recorder.got);
+		ParticleEmitter sparks = Named("Cursor").particleEmitter;
+		Hold(300, 300, 30);
+		Assert.False(sparks.emit);
+		Hold(300, 300, 40);
+		Assert.True(sparks.emit);
+		Transform sprite = Named("CursorSprite").transform;
+		Vector3 before = sprite.localPosition;
+		Hold(350, 320, 1);
+		Assert.Equal(before + new Vector3(50, 20, 0), sprite.localPosition);
+	}
+
+	[Fact]
+	public void EditorHelpers_DeleteCopyAndNameMovesByIndex() {
+		TestHost.Fresh();
+		GameObject go = new GameObject("Editor");
+		go.SetActive(false);
+		HeroController hero = go.AddComponent<HeroController>();
+		hero.moveList = new[] { new HeroMove { moveName = "a", actions = new HeroMove.HeroAction[0], compoundActions = new int[0] }, new HeroMove { moveName = "b" } };
+		hero.moveToCopy = 0;
+		hero.EditorCopyMove();
+		Assert.Equal(new[] { "a", "b", "a" }, hero.moveList.Select(m => m.moveName));
+		Assert.NotSame(hero.moveList[0], hero.moveList[2]);
+		hero.moveToDelete = 0;
+		hero.EditorDeleteMove();
+		Assert.Equal(new[] { "b", "a" }, hero.moveList.Select(m => m.moveName));
+		hero.moveToDelete = 5;
+		hero.EditorDeleteMove();
+		Assert.Equal("NOMOVE", hero.EditorGetMoveName());
+		Assert.Equal(2, hero.moveList.Length);
+
+		WaveManager waves = go.AddComponent<WaveManager>();
+		waves.moves = new[] { new WaveManagerMove { referenceName = "x" }, new WaveManagerMove { referenceName = "y" } };
+		waves.moveToDelete = 1;
+		Assert.Equal("y", waves.EditorGetMoveName());
+		waves.EditorDeleteMove();
+		Assert.Equal(new[] { "x" }, waves.moves.Select(m => m.referenceName));
+		EnemyManager enemies = go.AddComponent<EnemyManager>();
+		enemies.moveList = new[] { new EnemyMove { moveName = "p" }, new EnemyMove { moveName = "q" } };
+		enemies.moveToDelete = 0;
+		enemies.EditorDeleteMove();
+		Assert.Equal("q", enemies.EditorGetMoveName());
+	}
+}
