@@ -18,7 +18,9 @@ public class SaveAndQuestTests {
 
 	[Fact]
 	public void Saving_WhatSaveStateWritesComesBackInTheNextRun() {
-		NewRun();
+		TestHost.Fresh();
+		Host.Start("BrokenTable"); // the table's quest scroll loads the save
+		Assert.Equal(0, SaveState.Gold);
 		SaveState.Gold = 1234;
 		SaveState.Gems = 7;
 		SaveState.Statues = 2;
@@ -42,7 +44,8 @@ public class SaveAndQuestTests {
 		SaveState.QuestsCompleted = 3;
 		int[] quests = { SaveState.ActiveQuest0, SaveState.ActiveQuest1, SaveState.ActiveQuest2 };
 
-		NextRun();
+		TestHost.Restart();
+		Host.Start("BrokenTable");
 		Assert.Equal(1234, SaveState.Gold);
 		Assert.Equal(7, SaveState.Gems);
 		Assert.Equal(2, SaveState.Statues);

@@ -171,7 +171,7 @@ public class TableTests {
 		Do("slide MusicKnob 0.3", "slide SoundKnob 0.5", "frames 10");
 		Assert.Equal(0.5f, AudioListener.volume);
 		Assert.Equal(0.3f, GameObject.Find("TableMusic").audio.volume, 3);
-		Do("tap ToggleBlood", "tap ToggleGlyph", "tap ToggleGlyph");
+		Do("tap ToggleBlood", "tap ToggleGlyph", "tap ToggleGlyph", "frames 1");
 		Assert.Equal("", Shown("BloodOn"));
 		Assert.Equal("GlyphsOn (shown)", Shown("GlyphsOn"));
 		Do("tap OptionsBack", "wait 1.2");
@@ -192,7 +192,7 @@ public class TableTests {
 	[Fact]
 	public void Book_ResetCampaignAsksThenStartsTheCampaignOver() {
 		StartTable("CrossesCollected", 5, "LevelLoop", 2);
-		Do("tap Book", "wait 1.2", "tap ResetCampaign");
+		Do("tap Book", "wait 1.2", "tap ResetCampaign", "frames 1");
 		Assert.Contains("Start the campaign over?", Shown("ResetCampaignText"));
 		Do("tap ResetNo");
 		Assert.Equal("", Shown("ResetCampaignText"));

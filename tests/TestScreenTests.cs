@@ -11,8 +11,7 @@ public class TestScreenTests {
 
 	static void Open(string scene) {
 		TestHost.Fresh();
-		List<string> l = Logged(() => Host.Start(scene));
-		if (!EngineHost.SceneObjects().Any()) throw new System.Exception(string.Join("\n", l));
+		Host.Start(scene);
 	}
 
 	// A press held at a screen point for the given frames (no release).
@@ -38,6 +37,19 @@ public class TestScreenTests {
 	}
 
 	[Fact]
+	public void KillCam_ClipEventsSlowTheGameAndChainTheKills() {
+		Open("KillCam");
+		Animation cam = Named("KillCam").animation;
+		Assert.True(cam.IsPlaying("killAnimation0"));
+		TestHost.Frames(20);
+		Assert.Equal(0.25f, Time.timeScale);
+		// 1 s of clip at quarter speed, then 0.5 s at full: the second kill shot follows the first.
+		TestHost.Wait(4.6f);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(cam.IsPlaying("killAnimation1"));
+	}
+
+	[Fact]
 	public void ShowMove_TurnsAtTheStops() {
 		Open("ShowMove");
 		Transform mover = Named("Mover").transform, showMover = Named("ShowMover").transform;
@@ -59,19 +71,15 @@ public class TestScreenTests {
 		Assert.True(Find<StressTestScreen>().slidersOn);
 		// Particles and props start at full.
 		Assert.Equal(2, Host.Look("Particles").Count);
-		// Enemies slider: GUI rect (60,30,400,20); 2/3 of its width is two enemies of three.
-		Hold(60 + 400 * 2 / 3f, Screen.height - 40, 1);
-		Input.SetPointer(Vector3.zero, false);
-		TestHost.Frames(1);
+		// Enemies slider: GUI rect (60,30,400,20), y from the top; 2/3 of its width is two enemies of three.
+		Host.Execute("tap 327 728");
 		Assert.Equal(new[] { "Enemy0 (shown)", "Enemy1 (shown)" }, Host.Look("Enemy"));
 		// Blood rage toggle at (60,310,40,40): the camera stops drawing the background.
-		Hold(80, Screen.height - 330, 1);
-		Input.SetPointer(Vector3.zero, false);
-		TestHost.Frames(1);
+		Host.Execute("tap 80 438");
 		Assert.True(Named("BloodRage").active);
 		Assert.False(Find<MainSceneCamera>().drawBackground);
 		// Camera angle slider at (60,230,400,20): the last of three angles.
-		Hold(459, Screen.height - 240, 1);
+		Host.Execute("tap 459 528");
 		Assert.Equal(Named("Shot2").transform.position, Named("MainCamera").transform.position);
 	}
 
@@ -79,7 +87,8 @@ public class TestScreenTests {
 	public void TiledScrolling_RecyclesStripsAheadAndFKeyPlaysTheSlash() {
 		Open("TiledScrolling");
 		TiledScrollingManager manager = Find<TiledScrollingManager>();
-		TestHost.Wait(12f);
+		// The camera follows through iTween.MoveUpdate with a time of 2.5: it lags far behind the hero.
+		TestHost.Wait(40f);
 		// Strips behind left play and others were laid 10 units on past the last one.
 		float[] xs = manager.landscapes.Where(l => l.inPlay).Select(l => l.transform.position.x).OrderBy(x => x).ToArray();
 		Assert.Equal(5, xs.Length);

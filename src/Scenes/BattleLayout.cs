@@ -127,10 +127,17 @@ public static class BattleLayout {
 		s.randomPerfectSwipes = P.Sounds("perfectSwipe", 3);
 		s.questComplete = P.Sound("questComplete");
 
+		// FingerGestures watches the pointer (before the glyphs judge a swipe in the frame); InfSwipeGesture hands
+		// its swipes to the wave manager.
+		GameObject gestures = P.Root("FingerGestures", Vector3.zero);
+		gestures.AddComponent<FingerGestures>();
+		InfSwipeGesture swipes = gestures.AddComponent<InfSwipeGesture>();
+
 		// The wave manager and the statistics manager share an object (the statistics read its rage effect).
 		GameObject waveObject = P.Root("WaveManager", Vector3.zero);
 		StatisticsManager stats = waveObject.AddComponent<StatisticsManager>();
 		WaveManager wave = waveObject.AddComponent<WaveManager>();
+		swipes.waveManager = wave;
 		heroController.waveManager = wave;
 		enemyManager.waveManager = wave;
 		wave.heroController = heroController;
@@ -172,11 +179,6 @@ public static class BattleLayout {
 		stats.rageSoundLoop.loop = true;
 
 		Hud(hud, hudCamera, wave, stats, effectFsm);
-
-		// FingerGestures watches the pointer; InfSwipeGesture hands its swipes to the wave manager.
-		GameObject gestures = P.Root("FingerGestures", Vector3.zero);
-		gestures.AddComponent<FingerGestures>();
-		gestures.AddComponent<InfSwipeGesture>().waveManager = wave;
 
 		GameObject levelInfo = P.Root("LevelInfo", Vector3.zero);
 		LevelInfo info = levelInfo.AddComponent<LevelInfo>();

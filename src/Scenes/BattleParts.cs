@@ -35,12 +35,13 @@ public static class BattleParts {
 		return t;
 	}
 
-	// "walk:1,landing:3" -> clips of those names and lengths (seconds).
+	// "walk:1:loop,landing:3" -> clips of those names and lengths (seconds); "loop" clips loop.
 	public static Animation Clips(GameObject go, string clips) {
 		Animation a = go.AddComponent<Animation>();
 		foreach (string c in clips.Split(',')) {
 			string[] p = c.Split(':');
-			a.AddClip(new AnimationClip { name = p[0], length = float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture) }, p[0]);
+			a.AddClip(new AnimationClip { name = p[0], length = float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture),
+				wrapMode = p.Length > 2 ? WrapMode.Loop : WrapMode.Default }, p[0]);
 		}
 		return a;
 	}

@@ -7,10 +7,10 @@ using P = BattleParts;
 public static class BattlePrefabs {
 	public const string HeroPath = "Characters/Hero/HeroPrefab3";
 
-	public const string HeroClips = "walk:1,battleWalk1:1,landing:3,fightingStance:1,death1:2,death2:2,death3:2,death4:2," +
+	public const string HeroClips = "walk:1:loop,battleWalk1:1:loop,landing:3,fightingStance:1:loop,death1:2,death2:2,death3:2,death4:2," +
 		"arrowBreak:1.5,lowArrow1:0.5,lowArrow2:1,stepThrust:1,leap:1.2,slash1:0.8,slash2:0.9,shieldBash:0.8,overheadSlash:1";
 
-	public const string InvaderClips = "run:0.8,asdfs:0.8,runningRevised4Stabbing:0.8,attack1:0.8,attack2:1,death1:1.5,death2:1.5,death3:1.5";
+	public const string InvaderClips = "run:0.8:loop,asdfs:0.8:loop,runningRevised4Stabbing:0.8:loop,attack1:0.8,attack2:1,death1:1.5,death2:1.5,death3:1.5";
 
 	public static void Register() {
 		if (Resources.Load(HeroPath)) {

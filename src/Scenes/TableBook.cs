@@ -6,18 +6,18 @@ public static partial class TableLayout {
 	// turning one changes halfway.
 	const float pageTurnTime = 0.6f;
 
-	static BookManager BuildBook(TableCamera table, Transform popupCamera, TableSounds sounds) {
+	static BookManager BuildBook(TableCamera table, Transform popupCamera) {
 		GameObject go = Root("BookManager");
 		go.AddComponent<AudioSource>().clip = Clip("pageTurn");
 		BookManager book = go.AddComponent<BookManager>();
 		PlayMakerFSM fsm = go.AddComponent<PlayMakerFSM>();
 		book.bookPlaymaker = fsm;
-		// SwipeLeft turns a page forward, SwipeRight back: the FSM asked the book whether it can turn
-		// (which readies the pages under it), then played the turn, calling the book's steps.
-		fsm.Wire("SwipeLeft", go, "get_CanSwipeLeft");
+		// SwipeLeft turns a page forward, SwipeRight back: the FSM asks the book whether it can turn
+		// (which readies the pages under it); if so it plays the turn, calling the book's steps.
+		fsm.WireTest("SwipeLeft", book, "CanSwipeLeft");
 		fsm.Wire("SwipeLeft", go, "BanishSwipingLeft", pageTurnTime / 2);
 		fsm.Wire("SwipeLeft", go, "FinishedSwipingLeft", pageTurnTime);
-		fsm.Wire("SwipeRight", go, "get_CanSwipeRight");
+		fsm.WireTest("SwipeRight", book, "CanSwipeRight");
 		fsm.Wire("SwipeRight", go, "FinishedSwipingRight", pageTurnTime);
 		book.tableCamera = table;
 		book.tableMusic = tableMusic;

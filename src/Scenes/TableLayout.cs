@@ -11,7 +11,7 @@ public static partial class TableLayout {
 
 	public static void Build() {
 		roots = new List<GameObject>();
-		TableSounds sounds = BuildSounds();
+		BuildSounds();
 		// The quest scroll first: its Awake loads the save (SaveState.Initialize) that every other part reads.
 		BuildQuestScroll();
 		Camera tableCam = Cam(Root("TableCamera"));
@@ -30,7 +30,7 @@ public static partial class TableLayout {
 		MapHudInfo info = BuildMapInfo(hudCam.transform);
 		BuildMaps(table, info);
 		table.mapReveal = BuildMapReveal(popupCam.transform, table);
-		table.bookManager = BuildBook(table, popupCam.transform, sounds);
+		table.bookManager = BuildBook(table, popupCam.transform);
 
 		GameObject candle = Root("Candle");
 		Button(candle, table, "CandleButton");
@@ -58,7 +58,7 @@ public static partial class TableLayout {
 		roots = null;
 	}
 
-	static TableSounds BuildSounds() {
+	static void BuildSounds() {
 		GameObject go = Root("TableSounds");
 		go.AddComponent<AudioSource>();
 		TableSounds s = go.AddComponent<TableSounds>();
@@ -74,7 +74,6 @@ public static partial class TableLayout {
 		tableMusic = music.AddComponent<AudioSource>();
 		tableMusic.clip = Clip("tableMusic");
 		tableMusic.loop = true;
-		return s;
 	}
 
 	static void BuildQuestScroll() {

@@ -4,10 +4,10 @@ using UnityEngine;
 // The code's own test screens: a small scene each, holding just what its components need.
 // Objects are made inactive, filled in, then woken in the order they were made (parents first).
 public static class TestScreens {
-	static List<GameObject> made = new List<GameObject>();
+	static List<GameObject> made;
 
 	public static bool Build(string sceneName) {
-		made.Clear();
+		made = new List<GameObject>();
 		switch (sceneName) {
 		case "AnimTestScreen": AnimTest(); break;
 		case "KillCam": KillCamScreen(); break;
@@ -20,7 +20,6 @@ public static class TestScreens {
 		default: return false;
 		}
 		foreach (GameObject go in made) go.SetActive(true);
-		made.Clear();
 		return true;
 	}
 
@@ -71,7 +70,14 @@ public static class TestScreens {
 	static void KillCamScreen() {
 		GameObject cam = Make("KillCam", null, new Vector3(0, 2, -10));
 		cam.AddComponent<Camera>();
-		Clips(cam, "killAnimation0", "2", "killAnimation1", "2");
+		Animation anim = Clips(cam, "killAnimation0", "2", "killAnimation1", "2");
+		// What the kill clips' events call: slow motion over the blow, then the next kill shot.
+		for (int i = 0; i < 2; i++) {
+			AnimationClip clip = anim["killAnimation" + i].clip;
+			clip.AddEvent(new AnimationEvent { time = 0.5f, functionName = "SetGameSpeed", floatParameter = 0.25f });
+			clip.AddEvent(new AnimationEvent { time = 1.5f, functionName = "SetGameSpeed", floatParameter = 1 });
+			clip.AddEvent(new AnimationEvent { time = 2, functionName = "PlayKillAnimation", intParameter = 1 - i });
+		}
 		cam.AddComponent<KillCam>();
 		Hero("Hero", "fightingStance", "1");
 	}

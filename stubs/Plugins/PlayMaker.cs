@@ -13,6 +13,7 @@ public class PlayMakerFSM : MonoBehaviour {
 		public string message;
 		public float delay;
 		public bool destroy;   // PlayMaker's Destroy Object action instead of a message
+		public Component test;  // Get Property + Bool Test: the event goes on only while test's bool property `message` is true
 	}
 
 	public List<FsmWire> wires = new List<FsmWire>();
@@ -25,10 +26,18 @@ public class PlayMakerFSM : MonoBehaviour {
 		wires.Add(new FsmWire { eventName = eventName, target = target, delay = delay, destroy = true });
 	}
 
+	public void WireTest(string eventName, Component target, string boolProperty) {
+		wires.Add(new FsmWire { eventName = eventName, test = target, message = boolProperty });
+	}
+
 	public void SendEvent(string eventName) {
 		bool wired = false;
 		foreach (FsmWire w in wires.ToArray()) {
 			if (w.eventName != eventName) continue;
+			if (w.test) {
+				if (!(bool)w.test.GetType().GetProperty(w.message).GetValue(w.test, null)) return;
+				continue;
+			}
 			wired = true;
 			if (w.delay > 0f) StartCoroutine(SendLater(w));
 			else Fire(w);

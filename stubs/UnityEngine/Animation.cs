@@ -14,7 +14,19 @@ namespace UnityEngine
 	{
 		public float length { get; set; }   // settable in the stand-in: clips are built by the scenes
 		public WrapMode wrapMode;
-		public float frameRate = 30f;
+		internal List<AnimationEvent> events = new List<AnimationEvent>();
+		public void AddEvent(AnimationEvent evt) { events.Add(evt); }
+	}
+
+	// An event in a clip: when a playing state passes its time, functionName is called on the scripts of the
+	// Animation's object with the parameter its signature takes.
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName;
+		public float floatParameter;
+		public int intParameter;
+		public string stringParameter;
 	}
 
 	public class AnimationState
@@ -63,7 +75,6 @@ namespace UnityEngine
 			s.mode = clip.wrapMode;
 			if (this.clip == null) this.clip = clip;
 		}
-		public void RemoveClip(string clipName) { states.RemoveAll(s => s.name == clipName); }
 		public int GetClipCount() { return states.Count; }
 		public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
 
@@ -81,7 +92,7 @@ namespace UnityEngine
 			foreach (AnimationState s in states)
 				if (s != keep && s.enabled && (mode == PlayMode.StopAll || s.layer == keep.layer))
 				{
-					if (fade > 0f) { s.fadeTarget = 0f; s.fadeSpeed = s.weight / fade; }
+					if (fade > 0f && s.weight > 0f) { s.fadeTarget = 0f; s.fadeSpeed = s.weight / fade; }
 					else s.Stop();
 				}
 		}
@@ -111,13 +122,6 @@ namespace UnityEngine
 			if (!s.enabled) { s.enabled = true; s.weight = 0f; }
 			s.fadeTarget = 1f; s.fadeSpeed = 1f / fadeLength;
 		}
-		public void Blend(string animation, float targetWeight = 1f, float fadeLength = 0.3f)
-		{
-			AnimationState s = Named(animation);
-			if (s == null) return;
-			if (!s.enabled) { s.enabled = true; s.weight = 0f; }
-			s.fadeTarget = targetWeight; s.fadeSpeed = fadeLength > 0f ? Math.Abs(targetWeight - s.weight) / fadeLength : float.MaxValue;
-		}
 
 		public AnimationState CrossFadeQueued(string animation) { return CrossFadeQueued(animation, 0.3f, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
 		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return CrossFadeQueued(animation, fadeLength, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
@@ -135,13 +139,9 @@ namespace UnityEngine
 			else this.queue.Add(new KeyValuePair<AnimationState, float>(s, fadeLength));
 			return s;
 		}
-		public AnimationState PlayQueued(string animation) { return CrossFadeQueued(animation, 0f, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
-		public AnimationState PlayQueued(string animation, QueueMode queue) { return CrossFadeQueued(animation, 0f, queue, PlayMode.StopSameLayer); }
 
 		public void Stop() { foreach (AnimationState s in states) s.Stop(); queue.Clear(); }
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) s.Stop(); }
-		public void Rewind() { foreach (AnimationState s in states) s.time = 0f; }
-		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
 		public void Sample() { }
 
 		internal override void EngineEnable() { if (playAutomatically && clip != null) Play(clip.name); }
@@ -152,7 +152,10 @@ namespace UnityEngine
 			foreach (AnimationState s in states.ToArray())
 			{
 				if (!s.enabled) continue;
+				float before = s.time;
 				s.time += dt * s.speed;
+				foreach (AnimationEvent e in s.clip.events.ToArray())
+					if (e.time > before && e.time <= s.time) Fire(e);
 				if (s.fadeSpeed > 0f)
 				{
 					s.weight = Mathf.MoveTowards(s.weight, s.fadeTarget, s.fadeSpeed * dt);
@@ -166,6 +169,18 @@ namespace UnityEngine
 				KeyValuePair<AnimationState, float> next = queue[0];
 				queue.RemoveAt(0);
 				CrossFade(next.Key.name, next.Value, PlayMode.StopSameLayer);
+			}
+		}
+
+		void Fire(AnimationEvent e)
+		{
+			foreach (Component c in owner.components.ToArray())
+			{
+				System.Reflection.MethodInfo m = c is MonoBehaviour ? EngineHost.FindMethod(c.GetType(), e.functionName, 1) : null;
+				if (m == null) continue;
+				Type pt = m.GetParameters().Length == 1 ? m.GetParameters()[0].ParameterType : null;
+				EngineHost.Call(c, m, pt == typeof(float) ? (object)e.floatParameter : pt == typeof(int) ? (object)e.intParameter
+					: pt == typeof(string) ? (object)e.stringParameter : pt == typeof(AnimationEvent) ? e : null);
 			}
 		}
 
@@ -192,7 +207,6 @@ namespace UnityEngine
 	public class AnimationCurve
 	{
 		Keyframe[] k;
-		public WrapMode preWrapMode, postWrapMode;
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 		public Keyframe[] keys
 		{
@@ -201,15 +215,6 @@ namespace UnityEngine
 		}
 		public Keyframe this[int index] { get { return k[index]; } }
 		public int length { get { return k.Length; } }
-		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-		public int AddKey(Keyframe key)
-		{
-			List<Keyframe> l = new List<Keyframe>(k);
-			foreach (Keyframe x in l) if (x.time == key.time) return -1;
-			l.Add(key);
-			keys = l.ToArray();
-			return Array.FindIndex(k, x => x.time == key.time);
-		}
 		// Hermite between keys with their tangents (zero tangents ease in and out); clamped outside the keys.
 		public float Evaluate(float time)
 		{

@@ -8,12 +8,10 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string loadedLevelName { get; internal set; }
-		public static bool isEditor { get { return false; } }
 		// Takes effect at the end of the frame: every object not kept by DontDestroyOnLoad goes, the scene is built.
 		public static void LoadLevel(string name) { EngineHost.QueueLoad(name, false); }
 		public static void LoadLevelAdditive(string name) { EngineHost.QueueLoad(name, true); }
 		public static void OpenURL(string url) { Debug.Log("[url] " + url); }
-		public static void Quit() { Debug.Log("[quit]"); }
 	}
 
 	public class TextAsset : Object
@@ -21,7 +19,6 @@ namespace UnityEngine
 		byte[] data;
 		internal TextAsset(string name, byte[] data) { this.name = name; this.data = data; }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(data); } }
-		public byte[] bytes { get { return (byte[])data.Clone(); } }
 		public override string ToString() { return text; }
 	}
 

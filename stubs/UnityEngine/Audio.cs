@@ -20,7 +20,6 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
 		public float minDistance = 1f;
 		public float maxDistance = 500f;
@@ -49,7 +48,6 @@ namespace UnityEngine
 		}
 		public void Play(ulong delay) { Play(); }
 		public void Stop() { playing = false; oneShotEnd = -1f; }
-		public void Pause() { playing = false; }
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
@@ -63,7 +61,7 @@ namespace UnityEngine
 		internal override void CopyTo(Component clone, Cloner c)
 		{
 			AudioSource a = (AudioSource)clone;
-			a.clip = clip; a.volume = volume; a.pitch = pitch; a.loop = loop; a.mute = mute; a.playOnAwake = playOnAwake;
+			a.clip = clip; a.volume = volume; a.pitch = pitch; a.loop = loop; a.playOnAwake = playOnAwake;
 			a.minDistance = minDistance; a.maxDistance = maxDistance;
 		}
 	}

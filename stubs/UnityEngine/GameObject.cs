@@ -11,7 +11,6 @@ namespace UnityEngine
 		internal bool activeFlag = true;
 		internal bool isAsset;
 		internal bool keepOnLoad;
-		internal string tagName = "Untagged";
 		public int layer;
 
 		public GameObject() : this("New Game Object") { }
@@ -34,8 +33,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return tf; } }
 		public GameObject gameObject { get { return this; } }
-		public string tag { get { return tagName; } set { tagName = value; } }
-		public bool CompareTag(string t) { return tagName == t; }
 
 		public bool activeSelf { get { return activeFlag; } }
 		public bool activeInHierarchy { get { return activeFlag && (tf.par == null || tf.par.gameObject.activeInHierarchy); } }
@@ -60,14 +57,6 @@ namespace UnityEngine
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(string className)
-		{
-			foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-				foreach (Type t in a.GetTypes())
-					if (t.Name == className && typeof(Component).IsAssignableFrom(t)) return AddComponent(t);
-			Debug.LogError("AddComponent: class '" + className + "' not found");
-			return null;
-		}
 		public Component AddComponent(Type type)
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
@@ -84,60 +73,12 @@ namespace UnityEngine
 				if (!c.destroyed && type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-				if (!c.destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
-		public T[] GetComponents<T>() where T : Component
-		{
-			List<T> l = new List<T>();
-			foreach (Component c in components) if (!c.destroyed && c is T) l.Add((T)c);
-			return l.ToArray();
-		}
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> l = new List<Component>();
-			foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) l.Add(c);
-			return l.ToArray();
-		}
-		public T GetComponentInChildren<T>() where T : Component { return GetComponentInChildren(typeof(T)) as T; }
-		public Component GetComponentInChildren(Type type)
-		{
-			Component[] all = GetComponentsInChildren(type, false);
-			return all.Length > 0 ? all[0] : null;
-		}
-		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
-		{
-			Component[] all = GetComponentsInChildren(typeof(T), includeInactive);
-			T[] r = new T[all.Length];
-			for (int i = 0; i < all.Length; i++) r[i] = (T)all[i];
-			return r;
-		}
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			List<Component> l = new List<Component>();
-			Collect(tf, type, includeInactive, l);
-			return l.ToArray();
-		}
-		static void Collect(Transform t, Type type, bool includeInactive, List<Component> l)
-		{
-			if (!includeInactive && !t.gameObject.activeInHierarchy) return;
-			foreach (Component c in t.gameObject.components) if (!c.destroyed && type.IsInstanceOfType(c)) l.Add(c);
-			foreach (Transform ch in t.children) Collect(ch, type, includeInactive, l);
-		}
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
@@ -161,13 +102,6 @@ namespace UnityEngine
 			foreach (Transform c in t.children.ToArray()) n += Broadcast(c, m, p);
 			return n;
 		}
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			int n = 0;
-			for (Transform t = tf; t != null; t = t.par) n += EngineHost.Deliver(t.gameObject, methodName, value);
-			if (n == 0 && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
 
 		// Finds an active scene object by name, or by a path "A/B/C" through the hierarchy.
 		public static GameObject Find(string name)
@@ -184,12 +118,5 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject go in EngineHost.SceneObjects())
-				if (go.tagName == tag && go.activeInHierarchy) return go;
-			return null;
-		}
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 	}
 }

@@ -7,11 +7,7 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; internal set; }
 		public Vector2 position { get; internal set; }
-		public Vector2 deltaPosition { get; internal set; }
-		public float deltaTime { get; internal set; }
-		public int tapCount { get; internal set; }
 		public TouchPhase phase { get; internal set; }
 	}
 
@@ -56,16 +52,13 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return pos; } }
 		public static bool GetMouseButton(int button) { return button == 0 && pressed; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && pressed && !wasPressed; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && !pressed && wasPressed; }
 
 		public static int touchCount { get { return pressed || wasPressed ? 1 : 0; } }
-		public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new Touch[] { GetTouch(0) }; } }
-		public static Touch GetTouch(int index)
+		public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new Touch[] { Current() }; } }
+		static Touch Current()
 		{
 			Touch t = new Touch();
-			t.fingerId = 0; t.tapCount = 1; t.position = pos;
-			t.deltaPosition = wasPressed ? (Vector2)(pos - lastPos) : Vector2.zero;
-			t.deltaTime = Time.deltaTime;
+t.position = pos;
 			t.phase = !wasPressed ? TouchPhase.Began : !pressed ? TouchPhase.Ended
 				: pos != lastPos ? TouchPhase.Moved : TouchPhase.Stationary;
 			return t;
@@ -73,7 +66,5 @@ namespace UnityEngine
 
 		public static bool GetKeyDown(string name) { return keysDown.Contains(Norm(name)); }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key.ToString().ToLowerInvariant()); }
-		public static bool GetKey(string name) { return GetKeyDown(name); }
-		public static bool GetKey(KeyCode key) { return GetKeyDown(key); }
 	}
 }

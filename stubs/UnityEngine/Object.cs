@@ -14,7 +14,6 @@ namespace UnityEngine
 		string objectName = "";
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
-		public int GetInstanceID() { return instanceId; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override int GetHashCode() { return instanceId; }
 		public override bool Equals(object o) { return Same(this, o as Object) && (o == null || o is Object); }
@@ -35,10 +34,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t)
 		{
 			if (!ReferenceEquals(obj, null)) EngineHost.ScheduleDestroy(obj, t);
-		}
-		public static void DestroyImmediate(Object obj)
-		{
-			if (!ReferenceEquals(obj, null)) EngineHost.DestroyNow(obj);
 		}
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -99,7 +94,6 @@ namespace UnityEngine
 		{
 			GameObject dst = new GameObject(src.name, false);
 			dst.activeFlag = src.activeFlag;
-			dst.tagName = src.tagName;
 			dst.layer = src.layer;
 			map[src] = dst;
 			foreach (Component sc in src.components)

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public int emittedCount { get; private set; }   // stand-in state: particles asked for with Emit
 		public void Emit() { emittedCount += (int)Random.Range(minEmission, maxEmission); }
 		public void Emit(int count) { emittedCount += count; }
-		public void ClearParticles() { emittedCount = 0; }
 		internal override void CopyTo(Component clone, Cloner c)
 		{
 			ParticleEmitter e = (ParticleEmitter)clone;
