@@ -65,6 +65,7 @@ public class BattleTests {
 		Transform shot0 = GameObject.Find("CameraRoot/ShakeMe/Shot0").transform;
 		Assert.True(Until(() => Time.timeScale < 1, 2));
 		Assert.Equal(WaveManager.WaveState.StartOfGame, wave.waveState);
+		Assert.True(Hero.hero.animation.IsPlaying("landing"));
 		Assert.NotEqual(shot0.localPosition, camera.localPosition);
 		Assert.True(Until(() => Text("QuestList") != null, 3));
 		Assert.Contains(QuestManager.activeQuests[0].questName.Split(' ')[0], Text("QuestList"));

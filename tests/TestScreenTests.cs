@@ -178,6 +178,35 @@ public class TestScreenTests {
 		Assert.Equal(before + new Vector3(50, 20, 0), sprite.localPosition);
 	}
 
+	static readonly string[] Swipes = { "up", "down", "left", "right" };
+
+	[Fact]
+	public void MultiGlyph_RightSwipeGlowsAndAWrongOneHurts() {
+		Open("MultiGlyph");
+		MultiGlyphAnimator m = Find<MultiGlyphAnimator>();
+		MultiGlyphAnimator.GlyphGroup first = m.CurrentGlyph, second = m.glyphGroups[1];
+		Host.Execute("swipe " + Swipes[first.glyphDirection]);
+		Assert.True(first.glow.enabled);
+		Assert.Same(second, m.CurrentGlyph);
+		Assert.Equal(1, m.waveManager.heroHealth);
+		Host.Execute("swipe " + Swipes[(second.glyphDirection + 1) % 4]);
+		Assert.True(second.fail.enabled);
+		Assert.Equal(0, m.waveManager.heroHealth);
+	}
+
+	[Fact]
+	public void MovePreview_SpawnsThatMoveAndJudgesItsSingleGlyphMissed() {
+		Open("MovePreview");
+		TestHost.Frames(3);
+		WaveManager wave = Find<WaveManager>();
+		Assert.Equal(WaveManager.WaveState.HeroDeath, wave.waveState);
+		Assert.Equal(0, wave.heroHealth);
+		// The preview's glyph was never swiped: shown failed.
+		GlyphAnimator g = GlyphAnimator.glyphAnimator;
+		Renderer[] fails = { g.upFail, g.downFail, g.leftFail, g.rightFail };
+		Assert.True(fails[wave.currentGlyph].enabled);
+	}
+
 	[Fact]
 	public void EditorHelpers_DeleteCopyAndNameMovesByIndex() {
 		TestHost.Fresh();

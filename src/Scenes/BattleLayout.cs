@@ -199,6 +199,7 @@ public static class BattleLayout {
 			heroObject, waveDataObject, effect, music, sounds, waveObject, hud, gestures, levelInfo, ambience }) {
 			go.SetActive(true);
 		}
+		BattleLoot.Build(wave);
 	}
 
 	static GameObject Parallax(string name, float speed, float z, float pieceSize) {

@@ -17,6 +17,8 @@ public static class TestScreens {
 		case "ScrollingScene": ScrollingScene(); break;
 		case "SwipeReader": SwipeReaderScreen(); break;
 		case "SwipeInput": SwipeInput(); break;
+		case "MovePreview": MovePreview(); break;
+		case "MultiGlyph": BattleLayout.Build("CrowsLanding"); MultiGlyph(); break;
 		default: return false;
 		}
 		foreach (GameObject go in made) go.SetActive(true);
@@ -230,5 +232,45 @@ public static class TestScreens {
 		cursor.AddComponent<TrailRenderer>().time = 0.5f;
 		cursor.AddComponent<ParticleEmitter>();
 		cursor.AddComponent<Cursor>().cursorObject = Shown("CursorSprite", root.transform, Vector3.zero).transform;
+	}
+
+	// The battle with WaveManager.previewMove set, as a scene set it to preview the first move.
+	static void MovePreview() {
+		BattleLayout.Build("CrowsLanding");
+		((WaveManager)Object.FindObjectOfType(typeof(WaveManager))).previewMove = 0;
+	}
+
+	static Renderer GlyphTemplate(string name, Transform parent) {
+		GameObject go = Make(name, parent, Vector3.zero);
+		go.AddComponent<Sprite>();
+		Renderer r = go.AddComponent<MeshRenderer>();
+		r.material = new Material(Shader.Find("Transparent/Diffuse")) { name = name };
+		r.enabled = false;
+		return r;
+	}
+
+	// The older multi-glyph set on the battle's HUD: a set of three glyphs, all sent off at once.
+	static void MultiGlyph() {
+		GameObject go = Make("MultiGlyphAnimator", GameObject.Find("HUDCamera").transform, new Vector3(0, 150, 0));
+		Transform templates = Make("MultiGlyphTemplates", go.transform, new Vector3(0, 0, 5555)).transform;
+		MultiGlyphAnimator m = go.AddComponent<MultiGlyphAnimator>();
+		m.upFail = GlyphTemplate("MultiUpFail", templates);
+		m.upNormal = GlyphTemplate("MultiUp", templates);
+		m.upGlow = GlyphTemplate("MultiUpGlow", templates);
+		m.downFail = GlyphTemplate("MultiDownFail", templates);
+		m.downNormal = GlyphTemplate("MultiDown", templates);
+		m.downGlow = GlyphTemplate("MultiDownGlow", templates);
+		m.leftFail = GlyphTemplate("MultiLeftFail", templates);
+		m.leftNormal = GlyphTemplate("MultiLeft", templates);
+		m.leftGlow = GlyphTemplate("MultiLeftGlow", templates);
+		m.rightFail = GlyphTemplate("MultiRightFail", templates);
+		m.rightNormal = GlyphTemplate("MultiRight", templates);
+		m.rightGlow = GlyphTemplate("MultiRightGlow", templates);
+		foreach (GameObject g in made) g.SetActive(true);
+		made.Clear();
+		// The older set stands in for the newer one: the newer animator is switched off in this scene.
+		NewGlyphAnimator.glyphAnimator.enabled = false;
+		m.NewGlyphSet(3, 4);
+		for (int i = 0; i < 3; i++) m.ActivateGlyph();
 	}
 }

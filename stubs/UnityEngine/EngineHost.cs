@@ -57,12 +57,14 @@ namespace UnityEngine
 				if (!go.destroyed && !go.isAsset) yield return go;
 		}
 
-		// One frame: input, time, Start, Update, Invoke timers and coroutines, animation, LateUpdate, OnGUI,
-		// destruction, level loads.
+		// One frame: input, time, the level loads asked for in the last frame, Start, Update, Invoke timers and
+		// coroutines, animation, LateUpdate, OnGUI, destruction.
 		public static void Frame()
 		{
 			Input.BeginFrame();
 			Time.Advance();
+			// As in Unity, a level loads in the next frame: its Awake, Start and first Update share a frameCount.
+			RunLoads();
 			foreach (MonoBehaviour b in Behaviours())
 				if (!b.started && b.awoken && b.enabledFlag && b.owner.Live && !b.destroyed)
 				{
@@ -79,7 +81,6 @@ namespace UnityEngine
 			Broadcast("LateUpdate");
 			Broadcast("OnGUI");
 			RunDestroys();
-			RunLoads();
 		}
 
 		// ---- registry, activation, destruction ----
