@@ -9,7 +9,7 @@ public static class BattleLoot {
 		wave.lifeMeterAnkh.gameObject.AddComponent<AnkhZoom>();
 
 		GameObject crow = Wanderer("Crow", new Vector3(30, 4, 2), "crowFlying:0.6:loop,crowFallingReallyFast:1");
-		LootObject crowLoot = Loot(crow, QuestManager.Quest.QuestLootObject.Crow, 5, 10);
+		LootObject crowLoot = BattlePrefabs.Loot(crow, QuestManager.Quest.QuestLootObject.Crow, 5, 10);
 		crowLoot.isCrow = true;
 		crowLoot.crowHorizSpeed = 2;
 		crowLoot.crowArrow = P.Quad("CrowArrow", crow, new Vector3(0, 0, -0.2f), false);
@@ -18,7 +18,7 @@ public static class BattleLoot {
 		crow.AddComponent<Crow>();
 
 		GameObject creature = Wanderer("Creature", new Vector3(45, 0, 1.5f), "walk:1:loop,death:1");
-		LootObject creatureLoot = Loot(creature, QuestManager.Quest.QuestLootObject.Creature, 10, 30);
+		LootObject creatureLoot = BattlePrefabs.Loot(creature, QuestManager.Quest.QuestLootObject.Creature, 10, 30);
 		creatureLoot.isCreature = true;
 		creatureLoot.creatureHorizSpeed = 1;
 		creatureLoot.creatureAmbientSound = Ambience(creature, "creatureGrunt");
@@ -37,23 +37,6 @@ public static class BattleLoot {
 		P.Clips(go, clips).Play(clips.Substring(0, clips.IndexOf(':')));
 		go.AddComponent<AudioSource>().clip = P.Sound(name + "Hit");
 		return go;
-	}
-
-	static LootObject Loot(GameObject go, QuestManager.Quest.QuestLootObject type, int minGold, int maxGold) {
-		LootObject loot = go.AddComponent<LootObject>();
-		loot.objectType = type;
-		loot.minumumGold = minGold;
-		loot.maximumGold = maxGold;
-		loot.message = P.Text(go.name + "Message", go, new Vector3(0, 1f, 0), "");
-		loot.hintArrow = P.Emitter(go.name + "HintArrow", go, Vector3.zero);
-		loot.hintArrow.emit = true;
-		loot.lootSpark = P.Emitter(go.name + "Spark", go, Vector3.zero);
-		loot.extraRenderers = new System.Collections.Generic.List<Renderer>();
-		loot.goldFlySound = P.Sound("goldFly");
-		UIButton3D button = go.AddComponent<UIButton3D>();
-		button.scriptWithMethodToInvoke = loot;
-		button.methodToInvoke = "Tapped";
-		return loot;
 	}
 
 	static AudioSource Ambience(GameObject go, string clip) {

@@ -135,15 +135,21 @@ public static class BattlePrefabs {
 		GameObject go = P.Prefab("Battle/" + name, name);
 		P.Shown(go, true);
 		go.AddComponent<AudioSource>();
+		LootObject loot = Loot(go, type, minGold, maxGold);
+		loot.lootSpark.emit = true;
+		return loot;
+	}
+
+	// The loot's parts; tapping it (its UIButton3D) takes it.
+	public static LootObject Loot(GameObject go, QuestManager.Quest.QuestLootObject type, int minGold, int maxGold) {
 		LootObject loot = go.AddComponent<LootObject>();
 		loot.objectType = type;
 		loot.minumumGold = minGold;
 		loot.maximumGold = maxGold;
-		loot.message = P.Text(name + "Message", go, new Vector3(0, 1f, 0), "");
-		loot.hintArrow = P.Emitter(name + "HintArrow", go, Vector3.zero);
+		loot.message = P.Text(go.name + "Message", go, new Vector3(0, 1f, 0), "");
+		loot.hintArrow = P.Emitter(go.name + "HintArrow", go, Vector3.zero);
 		loot.hintArrow.emit = true;
-		loot.lootSpark = P.Emitter(name + "Spark", go, Vector3.zero);
-		loot.lootSpark.emit = true;
+		loot.lootSpark = P.Emitter(go.name + "Spark", go, Vector3.zero);
 		loot.extraRenderers = new System.Collections.Generic.List<Renderer>();
 		loot.goldFlySound = P.Sound("goldFly");
 		UIButton3D button = go.AddComponent<UIButton3D>();

@@ -111,6 +111,9 @@ public static class TestScreens {
 		GameObject[] badBros = Row("Enemy", 3, 0), particles = Row("Particles", 2, 2);
 		GameObject[] propsTransparent = Row("PropT", 2, 4), propsOpaque = Row("PropO", 2, 6);
 
+		GameObject fps = Make("FPSCounter", null, Vector3.zero);
+		fps.AddComponent<SpriteText>();
+		fps.AddComponent<FPSCounter>();
 		StressTestScreen screen = Make("StressTestScreen", null, Vector3.zero).AddComponent<StressTestScreen>();
 		screen.skin = ScriptableObject.CreateInstance<GUISkin>();
 		screen.badBros = badBros;
