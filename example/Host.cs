@@ -67,15 +67,15 @@ public static class Host {
 
 	static Vector3 Centre() { return new Vector3(Screen.width / 2f, Screen.height / 2f, 0); }
 
-	// A press at the screen's centre dragged 240 pixels over four frames, then released.
+	// A press at the screen's centre dragged 360 pixels over four frames, then released.
 	public static void Swipe(string dir) {
 		Vector2 d = Direction(dir);
 		Vector3 c = Centre();
 		for (int i = 0; i <= 4; i++) {
-			Input.SetPointer(c + new Vector3(d.x, d.y, 0) * (60f * i), true);
+			Input.SetPointer(c + new Vector3(d.x, d.y, 0) * (90f * i), true);
 			EngineHost.Frame();
 		}
-		Input.SetPointer(c + new Vector3(d.x, d.y, 0) * 240f, false);
+		Input.SetPointer(c + new Vector3(d.x, d.y, 0) * 360f, false);
 		EngineHost.Frame();
 	}
 

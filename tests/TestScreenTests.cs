@@ -125,12 +125,14 @@ public class TestScreenTests {
 	[Fact]
 	public void SwipeReader_PassesAStraightLineAndFailsAShortOne() {
 		Open("SwipeReader");
-		// The host's swipe is 240 pixels: released before the 300 the reader asks for.
-		Assert.Contains("failed swipe!", Logged(() => Host.Execute("swipe right")));
+		Assert.Contains("succeeded swipe!", Logged(() => Host.Execute("swipe right")));
 		SwipeReader reader = Find<SwipeReader>();
 		reader.swipeState = SwipeReader.SwipeState.FirstLine;
-		Assert.Contains("succeeded swipe!", Logged(() => {
-			for (int i = 0; i <= 7; i++) Hold(200 + 50 * i, 400, 1);
+		// Released before the 300 pixels the reader asks for.
+		Assert.Contains("failed swipe!", Logged(() => {
+			for (int i = 0; i <= 4; i++) Hold(200 + 50 * i, 400, 1);
+			Input.SetPointer(new Vector3(400, 400, 0), false);
+			TestHost.Frames(1);
 		}));
 	}
 
