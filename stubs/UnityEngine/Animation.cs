@@ -184,7 +184,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal override void CopyTo(Component clone, Cloner c)
+		internal override void CopyTo(Component clone)
 		{
 			Animation a = (Animation)clone;
 			a.clip = clip; a.playAutomatically = playAutomatically; a.wrapMode = wrapMode;

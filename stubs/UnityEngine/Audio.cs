@@ -59,7 +59,7 @@ namespace UnityEngine
 
 		internal override void EngineEnable() { if (playOnAwake) Play(); }
 		internal override void EngineDisable() { Stop(); }
-		internal override void CopyTo(Component clone, Cloner c)
+		internal override void CopyTo(Component clone)
 		{
 			AudioSource a = (AudioSource)clone;
 			a.clip = clip; a.volume = volume; a.pitch = pitch; a.loop = loop; a.playOnAwake = playOnAwake;

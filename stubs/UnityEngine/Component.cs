@@ -32,7 +32,7 @@ namespace UnityEngine
 		// Engine components: what becoming enabled/disabled in the scene does to them, and what a clone copies.
 		internal virtual void EngineEnable() { }
 		internal virtual void EngineDisable() { }
-		internal virtual void CopyTo(Component clone, Cloner c) { }
+		internal virtual void CopyTo(Component clone) { }
 	}
 
 	public class Behaviour : Component

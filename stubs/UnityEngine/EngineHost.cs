@@ -15,7 +15,7 @@ namespace UnityEngine
 		static List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
 		static List<KeyValuePair<string, bool>> loads = new List<KeyValuePair<string, bool>>();
 		static List<Coroutine> coroutines = new List<Coroutine>();
-		class Invocation { public MonoBehaviour owner; public string name; public float time, repeat; public bool cancelled; }
+		class Invocation { public MonoBehaviour owner; public string name; public float time; public bool cancelled; }
 		static List<Invocation> invokes = new List<Invocation>();
 
 		// ---- host API ----
@@ -134,7 +134,7 @@ namespace UnityEngine
 			foreach (Component c in go.components.ToArray())
 			{
 				if (c.awoken && (!(c is Behaviour) || ((Behaviour)c).enabledFlag)) Disable(c);
-				if (c is MonoBehaviour) StopCoroutines((MonoBehaviour)c, null);
+				if (c is MonoBehaviour) StopCoroutines((MonoBehaviour)c);
 			}
 		}
 		internal static void Wake(Component c)
@@ -214,8 +214,8 @@ namespace UnityEngine
 		{
 			MonoBehaviour b = c as MonoBehaviour;
 			if (b == null) return;
-			StopCoroutines(b, null);
-			CancelInvoke(b, null);
+			StopCoroutines(b);
+			CancelInvoke(b);
 		}
 
 		// ---- level loads ----
@@ -282,7 +282,7 @@ namespace UnityEngine
 			try
 			{
 				object r = m.Invoke(m.IsStatic ? null : target, args);
-				if (r is IEnumerator && target is MonoBehaviour) StartCoroutine((MonoBehaviour)target, (IEnumerator)r, m.Name);
+				if (r is IEnumerator && target is MonoBehaviour) StartCoroutine((MonoBehaviour)target, (IEnumerator)r);
 				return r;
 			}
 			catch (TargetInvocationException e) { LogException(e.InnerException); }
@@ -318,21 +318,15 @@ namespace UnityEngine
 		}
 
 		// ---- Invoke ----
-		internal static void AddInvoke(MonoBehaviour owner, string name, float delay, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string name, float delay)
 		{
-			invokes.Add(new Invocation { owner = owner, name = name, time = Time.time + delay, repeat = repeat });
+			invokes.Add(new Invocation { owner = owner, name = name, time = Time.time + delay });
 		}
-		internal static void CancelInvoke(MonoBehaviour owner, string name)
+		static void CancelInvoke(MonoBehaviour owner)
 		{
 			foreach (Invocation i in invokes)
-				if (i.owner == owner && (name == null || i.name == name)) i.cancelled = true;
+				if (i.owner == owner) i.cancelled = true;
 			invokes.RemoveAll(i => i.cancelled);
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string name)
-		{
-			foreach (Invocation i in invokes)
-				if (!i.cancelled && ReferenceEquals(i.owner, owner) && (name == null || i.name == name)) return true;
-			return false;
 		}
 		static void RunInvokes()
 		{
@@ -341,9 +335,8 @@ namespace UnityEngine
 			foreach (Invocation i in due)
 			{
 				if (i.cancelled) continue;
-				if (i.owner.destroyed) { i.cancelled = true; continue; }
-				if (i.repeat < 0f) i.cancelled = true;
-				else i.time += Math.Max(i.repeat, Time.deltaTime);
+				i.cancelled = true;
+				if (i.owner.destroyed) continue;
 				MethodInfo m = FindMethod(i.owner.GetType(), i.name, 0);
 				if (m == null || m.GetParameters().Length != 0)
 					Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.name + " couldn't be called.");
@@ -353,14 +346,14 @@ namespace UnityEngine
 		}
 
 		// ---- coroutines ----
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (!owner.owner.Live)
 			{
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine { owner = owner, routine = routine, methodName = name };
+			Coroutine c = new Coroutine { owner = owner, routine = routine };
 			coroutines.Add(c);
 			Step(c);
 			return c;
@@ -391,10 +384,10 @@ namespace UnityEngine
 				if (c.resumeTime >= 0f ? Time.time >= c.resumeTime : Time.frameCount > c.waitFrame) Step(c);
 			}
 		}
-		internal static void StopCoroutines(MonoBehaviour owner, string name)
+		static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine c in coroutines.ToArray())
-				if (ReferenceEquals(c.owner, owner) && (name == null || c.methodName == name)) { c.done = true; coroutines.Remove(c); }
+				if (ReferenceEquals(c.owner, owner)) { c.done = true; coroutines.Remove(c); }
 		}
 	}
 }

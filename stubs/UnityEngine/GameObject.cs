@@ -34,7 +34,6 @@ namespace UnityEngine
 		public Transform transform { get { return tf; } }
 		public GameObject gameObject { get { return this; } }
 
-		public bool activeSelf { get { return activeFlag; } }
 		public bool activeInHierarchy { get { return activeFlag && (tf.par == null || tf.par.gameObject.activeInHierarchy); } }
 		// Unity 4: the old property reads the state in the hierarchy and sets the object's own state.
 		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }

@@ -7,9 +7,9 @@ namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
-		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1f); }
+		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time); }
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
 	}
 
 	public class YieldInstruction { }
@@ -24,7 +24,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
 		internal bool done;
 		internal int waitFrame;          // resume in a later frame than this
 		internal float resumeTime = -1f; // or at this scaled time (WaitForSeconds)

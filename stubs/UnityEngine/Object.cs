@@ -121,10 +121,10 @@ namespace UnityEngine
 				if (sc == null || sc is Transform) continue;
 				Component dc = (Component)p.Value;
 				if (sc is Behaviour) ((Behaviour)dc).enabledFlag = ((Behaviour)sc).enabledFlag;
-				sc.CopyTo(dc, this);
+				sc.CopyTo(dc);
 				for (Type t = sc.GetType(); t != null && !Engine(t); t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (IsSerialized(f)) f.SetValue(dc, Value(f.GetValue(sc), f.FieldType, 0));
+						if (IsSerialized(f)) f.SetValue(dc, Value(f.GetValue(sc), 0));
 			}
 		}
 
@@ -148,7 +148,7 @@ namespace UnityEngine
 		static bool Engine(Type t) { return !t.IsArray && !t.IsGenericType && t.Namespace == "UnityEngine"; }
 
 		// The copy of a serialized value: Objects inside the cloned hierarchy point at their clones.
-		internal object Value(object v, Type t, int depth)
+		object Value(object v, int depth)
 		{
 			if (v == null) return null;
 			if (v is Object)
@@ -164,13 +164,13 @@ namespace UnityEngine
 			{
 				Array src = (Array)v;
 				Array dst = Array.CreateInstance(vt.GetElementType(), src.Length);
-				for (int i = 0; i < src.Length; i++) dst.SetValue(Value(src.GetValue(i), vt.GetElementType(), depth), i);
+				for (int i = 0; i < src.Length; i++) dst.SetValue(Value(src.GetValue(i), depth), i);
 				return dst;
 			}
 			if (v is IList && vt.IsGenericType)
 			{
 				IList dst = (IList)Activator.CreateInstance(vt);
-				foreach (object o in (IList)v) dst.Add(Value(o, vt.GetGenericArguments()[0], depth));
+				foreach (object o in (IList)v) dst.Add(Value(o, depth));
 				return dst;
 			}
 			if (depth > 7) return null;
@@ -178,7 +178,7 @@ namespace UnityEngine
 				? Activator.CreateInstance(vt, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(vt);
 			for (Type b = vt; b != null && b != typeof(object); b = b.BaseType)
 				foreach (FieldInfo f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (IsSerialized(f)) f.SetValue(copy, Value(f.GetValue(v), f.FieldType, depth + 1));
+					if (IsSerialized(f)) f.SetValue(copy, Value(f.GetValue(v), depth + 1));
 			return copy;
 		}
 	}

@@ -11,7 +11,7 @@ namespace UnityEngine
 		public int emittedCount { get; private set; }   // stand-in state: particles asked for with Emit
 		public void Emit() { emittedCount += (int)Random.Range(minEmission, maxEmission); }
 		public void Emit(int count) { emittedCount += count; }
-		internal override void CopyTo(Component clone, Cloner c)
+		internal override void CopyTo(Component clone)
 		{
 			ParticleEmitter e = (ParticleEmitter)clone;
 			e.enabledFlag = enabledFlag; e.emit = emit; e.minEmission = minEmission; e.maxEmission = maxEmission;
@@ -23,7 +23,7 @@ namespace UnityEngine
 		Color[] colors = { Color.white, Color.white, Color.white, Color.white, Color.white };
 		public bool autodestruct;
 		public Color[] colorAnimation { get { return (Color[])colors.Clone(); } set { colors = (Color[])value.Clone(); } }
-		internal override void CopyTo(Component clone, Cloner c)
+		internal override void CopyTo(Component clone)
 		{
 			((ParticleAnimator)clone).colors = (Color[])colors.Clone();
 			((ParticleAnimator)clone).autodestruct = autodestruct;
@@ -39,6 +39,6 @@ namespace UnityEngine
 		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = true; }
 		public void Stop() { playing = false; }
-		internal override void CopyTo(Component clone, Cloner c) { ((ParticleSystem)clone).enableEmission = enableEmission; }
+		internal override void CopyTo(Component clone) { ((ParticleSystem)clone).enableEmission = enableEmission; }
 	}
 }

@@ -66,6 +66,5 @@ namespace UnityEngine
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { object v; return Store.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 		public static bool HasKey(string key) { return Store.ContainsKey(key); }
-		public static void Save() { Persist(); }
 	}
 }

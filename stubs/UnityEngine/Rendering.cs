@@ -76,7 +76,7 @@ namespace UnityEngine
 			own.Add(m);
 			return shared[i] = m;
 		}
-		internal override void CopyTo(Component clone, Cloner c)
+		internal override void CopyTo(Component clone)
 		{
 			Renderer r = (Renderer)clone;
 			r.enabledFlag = enabledFlag;
@@ -90,7 +90,7 @@ namespace UnityEngine
 	public class TrailRenderer : Renderer
 	{
 		public float time = 5f;
-		internal override void CopyTo(Component clone, Cloner c) { base.CopyTo(clone, c); ((TrailRenderer)clone).time = time; }
+		internal override void CopyTo(Component clone) { base.CopyTo(clone); ((TrailRenderer)clone).time = time; }
 	}
 
 	public class Camera : Behaviour
@@ -113,7 +113,7 @@ namespace UnityEngine
 			if (hh != 0f && p.height > 0f) { vx += l.x / (hh * p.width / p.height) * 0.5f; vy += l.y / hh * 0.5f; }
 			return new Vector3(p.x + vx * p.width, p.y + vy * p.height, l.z);
 		}
-		internal override void CopyTo(Component clone, Cloner c)
+		internal override void CopyTo(Component clone)
 		{
 			Camera k = (Camera)clone;
 			k.rect = rect; k.fieldOfView = fieldOfView; k.cullingMask = cullingMask; k.cullDistances = (float[])cullDistances.Clone();
@@ -124,13 +124,13 @@ namespace UnityEngine
 	{
 		internal bool enabledFlag = true;
 		public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
-		internal override void CopyTo(Component clone, Cloner c) { ((Collider)clone).enabledFlag = enabledFlag; }
+		internal override void CopyTo(Component clone) { ((Collider)clone).enabledFlag = enabledFlag; }
 	}
 
 	public class BoxCollider : Collider
 	{
 		public Vector3 center;
 		public Vector3 size = Vector3.one;
-		internal override void CopyTo(Component clone, Cloner c) { base.CopyTo(clone, c); ((BoxCollider)clone).center = center; ((BoxCollider)clone).size = size; }
+		internal override void CopyTo(Component clone) { base.CopyTo(clone); ((BoxCollider)clone).center = center; ((BoxCollider)clone).size = size; }
 	}
 }
