@@ -8,7 +8,7 @@ public static partial class TableLayout {
 
 	static BookManager BuildBook(TableCamera table, Transform popupCamera) {
 		GameObject go = Root("BookManager");
-		go.AddComponent<AudioSource>().clip = Clip("pageTurn");
+		go.AddComponent<AudioSource>().clip = BattleParts.Sound("pageTurn");
 		BookManager book = go.AddComponent<BookManager>();
 		PlayMakerFSM fsm = go.AddComponent<PlayMakerFSM>();
 		book.bookPlaymaker = fsm;

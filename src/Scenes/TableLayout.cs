@@ -36,7 +36,7 @@ public static partial class TableLayout {
 		Button(candle, table, "CandleButton");
 		table.candleFlame = Rend("CandleFlame", candle.transform);
 		SoundObjectAutoLoop crackle = candle.AddComponent<SoundObjectAutoLoop>();
-		crackle.clip = Clip("candleCrackle");
+		crackle.clip = BattleParts.Sound("candleCrackle");
 		crackle.volume = 0.5f;
 		crackle.playTime = 1f;
 
@@ -62,17 +62,17 @@ public static partial class TableLayout {
 		GameObject go = Root("TableSounds");
 		go.AddComponent<AudioSource>();
 		TableSounds s = go.AddComponent<TableSounds>();
-		s.tapPurse = Clip("tapPurse");
-		s.openBook = Clip("openBook");
-		s.closeBook = Clip("closeBook");
-		s.equipmentBackButton = Clip("backButton");
-		s.equipmentChangePage = Clip("changePage");
-		s.equipmentNotEnoughGold = Clip("notEnoughGold");
-		s.cantGoThere = Clip("cantGoThere");
-		s.mapReveal = Clip("mapReveal");
+		s.tapPurse = BattleParts.Sound("tapPurse");
+		s.openBook = BattleParts.Sound("openBook");
+		s.closeBook = BattleParts.Sound("closeBook");
+		s.equipmentBackButton = BattleParts.Sound("backButton");
+		s.equipmentChangePage = BattleParts.Sound("changePage");
+		s.equipmentNotEnoughGold = BattleParts.Sound("notEnoughGold");
+		s.cantGoThere = BattleParts.Sound("cantGoThere");
+		s.mapReveal = BattleParts.Sound("mapReveal");
 		GameObject music = Root("TableMusic");
 		tableMusic = music.AddComponent<AudioSource>();
-		tableMusic.clip = Clip("tableMusic");
+		tableMusic.clip = BattleParts.Sound("tableMusic");
 		tableMusic.loop = true;
 	}
 
@@ -82,9 +82,9 @@ public static partial class TableLayout {
 		go.AddComponent<AudioSource>();
 		Rend(go);
 		QuestScroll scroll = go.AddComponent<QuestScroll>();
-		scroll.questSlash = Clip("questSlash");
-		scroll.daggerDrop = Clip("daggerDrop");
-		scroll.levelUp = Clip("levelUp");
+		scroll.questSlash = BattleParts.Sound("questSlash");
+		scroll.daggerDrop = BattleParts.Sound("daggerDrop");
+		scroll.levelUp = BattleParts.Sound("levelUp");
 		scroll.questTexts = new SpriteText[3];
 		scroll.questNews = new Renderer[3];
 		for (int i = 0; i < 3; i++) {
@@ -155,10 +155,6 @@ public static partial class TableLayout {
 
 	static Material Mat(string name) {
 		return new Material(Shader.Find("Diffuse")) { name = name };
-	}
-
-	static AudioClip Clip(string name) {
-		return new AudioClip { name = name };
 	}
 
 	static Renderer Rend(GameObject go, int materials = 1) {

@@ -42,37 +42,29 @@ public static class TestScreens {
 		return go;
 	}
 
-	static Animation Clips(GameObject go, params string[] namesAndLengths) {
-		Animation anim = go.AddComponent<Animation>();
-		for (int i = 0; i < namesAndLengths.Length; i += 2) {
-			anim.AddClip(new AnimationClip { name = namesAndLengths[i], length = float.Parse(namesAndLengths[i + 1], System.Globalization.CultureInfo.InvariantCulture) }, namesAndLengths[i]);
-		}
-		return anim;
-	}
-
 	// A hero facing +x (his forward) with a root bone one unit ahead, where a clip would leave it.
-	static Animation Hero(string name, params string[] clips) {
+	static Animation Hero(string name, string clips) {
 		GameObject hero = Shown(name, null, Vector3.zero);
 		hero.transform.eulerAngles = new Vector3(0, 90, 0);
 		Make("Bip01", hero.transform, new Vector3(0, 0, 1));
-		return Clips(hero, clips);
+		return BattleParts.Clips(hero, clips);
 	}
 
 	static void AnimTest() {
 		Make("Camera", null, new Vector3(0, 2, -10)).AddComponent<Camera>();
-		Animation hero = Hero("Hero", "fightingStance", "1", "doubleParrySlash1", "1.5");
+		Animation hero = Hero("Hero", "fightingStance:1,doubleParrySlash1:1.5");
 		AnimTestScreen screen = Make("AnimTestScreen", null, Vector3.zero).AddComponent<AnimTestScreen>();
 		screen.hero = hero;
 		screen.bip = hero.transform.Find("Bip01");
 		GameObject invader = Shown("Invader", null, new Vector3(3, 0, 0));
-		Clips(invader, "doubleparryslash", "1.5");
+		BattleParts.Clips(invader, "doubleparryslash:1.5");
 		invader.AddComponent<TempInvader>();
 	}
 
 	static void KillCamScreen() {
 		GameObject cam = Make("KillCam", null, new Vector3(0, 2, -10));
 		cam.AddComponent<Camera>();
-		Animation anim = Clips(cam, "killAnimation0", "2", "killAnimation1", "2");
+		Animation anim = BattleParts.Clips(cam, "killAnimation0:2,killAnimation1:2");
 		// What the kill clips' events call: slow motion over the blow, then the next kill shot.
 		for (int i = 0; i < 2; i++) {
 			AnimationClip clip = anim["killAnimation" + i].clip;
@@ -81,7 +73,7 @@ public static class TestScreens {
 			clip.AddEvent(new AnimationEvent { time = 2, functionName = "PlayKillAnimation", intParameter = 1 - i });
 		}
 		cam.AddComponent<KillCam>();
-		Hero("Hero", "fightingStance", "1");
+		Hero("Hero", "fightingStance:1");
 	}
 
 	static void ShowMove() {
@@ -106,7 +98,7 @@ public static class TestScreens {
 		MainSceneCamera msc = cam.AddComponent<MainSceneCamera>();
 		msc.bloodRage = bloodRage;
 		msc.shotAngles = shotAngles;
-		Animation player = Clips(Shown("Player", null, Vector3.zero), "fightingStance", "1", "battleWalk1", "1", "doubleParrySlash1", "1.5");
+		Animation player = BattleParts.Clips(Shown("Player", null, Vector3.zero), "fightingStance:1,battleWalk1:1,doubleParrySlash1:1.5");
 
 		GameObject[] badBros = Row("Enemy", 3, 0), particles = Row("Particles", 2, 2);
 		GameObject[] propsTransparent = Row("PropT", 2, 4), propsOpaque = Row("PropO", 2, 6);
@@ -134,7 +126,7 @@ public static class TestScreens {
 	static void TiledScrolling() {
 		GameObject root = Make("CameraRoot", null, new Vector3(1.5f, 2, -10));
 		Make("Camera", root.transform, Vector3.zero).AddComponent<Camera>();
-		Animation hero = Hero("Hero", "fightingStance", "1", "doubleParrySlash1", "1.5");
+		Animation hero = Hero("Hero", "fightingStance:1,doubleParrySlash1:1.5");
 		LandscapeStrip[] strips = new LandscapeStrip[7];
 		for (int i = 0; i < strips.Length; i++) {
 			strips[i] = new LandscapeStrip();

@@ -41,8 +41,7 @@ public class iTween : MonoBehaviour {
 		Vector3 cur = isLocal ? t.localPosition : t.position;
 		Vector3 goal = args["position"] is Transform ? ((Transform)args["position"]).position
 			: args["position"] is Vector3 ? (Vector3)args["position"] : cur;
-		float smooth = Num(args, "time", 0.05f);
-		Vector3 v = new Vector3(SmoothDamp(cur.x, goal.x, smooth), SmoothDamp(cur.y, goal.y, smooth), SmoothDamp(cur.z, goal.z, smooth));
+		Vector3 v = SmoothDamp(cur, goal, Num(args, "time", 0.05f));
 		if (isLocal) t.localPosition = v; else t.position = v;
 	}
 
@@ -53,9 +52,8 @@ public class iTween : MonoBehaviour {
 		Vector3 cur = isLocal ? t.localEulerAngles : t.eulerAngles;
 		Vector3 goal = args["rotation"] is Transform ? ((Transform)args["rotation"]).eulerAngles
 			: args["rotation"] is Vector3 ? (Vector3)args["rotation"] : cur;
-		goal = cur + new Vector3(DeltaAngle(cur.x, goal.x), DeltaAngle(cur.y, goal.y), DeltaAngle(cur.z, goal.z));
-		float smooth = Num(args, "time", 0.05f);
-		Vector3 v = new Vector3(SmoothDamp(cur.x, goal.x, smooth), SmoothDamp(cur.y, goal.y, smooth), SmoothDamp(cur.z, goal.z, smooth));
+		goal = ShortestTurn(cur, goal);
+		Vector3 v = SmoothDamp(cur, goal, Num(args, "time", 0.05f));
 		if (isLocal) t.localEulerAngles = v; else t.eulerAngles = v;
 	}
 
@@ -82,6 +80,15 @@ public class iTween : MonoBehaviour {
 	static bool Flag(Hashtable h, string key) { return h.Contains(key) && Convert.ToBoolean(h[key]); }
 
 	static float DeltaAngle(float a, float b) { return ((b - a) % 360f + 540f) % 360f - 180f; }
+
+	// The angles of `to` taken the short way round from `from`.
+	static Vector3 ShortestTurn(Vector3 from, Vector3 to) {
+		return from + new Vector3(DeltaAngle(from.x, to.x), DeltaAngle(from.y, to.y), DeltaAngle(from.z, to.z));
+	}
+
+	static Vector3 SmoothDamp(Vector3 current, Vector3 target, float smoothTime) {
+		return new Vector3(SmoothDamp(current.x, target.x, smoothTime), SmoothDamp(current.y, target.y, smoothTime), SmoothDamp(current.z, target.z, smoothTime));
+	}
 
 	// Unity's critically damped spring (Mathf.SmoothDamp) from rest, one frame's step.
 	static float SmoothDamp(float current, float target, float smoothTime) {
@@ -115,7 +122,7 @@ public class iTween : MonoBehaviour {
 			from = local ? t.localEulerAngles : t.eulerAngles;
 			object r = args["rotation"];
 			to = r is Transform ? (local ? ((Transform)r).localEulerAngles : ((Transform)r).eulerAngles) : r is Vector3 ? (Vector3)r : from;
-			to = from + new Vector3(DeltaAngle(from.x, to.x), DeltaAngle(from.y, to.y), DeltaAngle(from.z, to.z));
+			to = ShortestTurn(from, to);
 		} else {
 			from = t.eulerAngles;
 			to = args["amount"] is Vector3 ? (Vector3)args["amount"] : Vector3.zero;
