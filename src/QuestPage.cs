@@ -6,6 +6,10 @@ public class QuestPage : MonoBehaviour {
 	
 	void Start() {
 		SaveState.Initialize();
+	}
+	
+	// The page lists the quests active while it is viewed: the quest scroll replaces finished ones.
+	void Update() {
 		Reset();
 	}
 	

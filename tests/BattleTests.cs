@@ -93,6 +93,10 @@ public class BattleTests {
 		Assert.True(Find<StatisticsManager>().rageMeterGraphic.height > rage);
 		Assert.True(Until(() => StatisticsManager.enemiesDefeated == 1, 8));
 		Assert.Equal(1, wave.heroHealth);
+		// The move's camera comes back to the battle shot.
+		Transform camera = GameObject.Find("CameraRoot/ShakeMe/Camera").transform;
+		Transform shot0 = GameObject.Find("CameraRoot/ShakeMe/Shot0").transform;
+		Assert.True(Until(() => Vector3.Distance(camera.localPosition, shot0.localPosition) < 0.1f, 3));
 	}
 
 	[Fact]

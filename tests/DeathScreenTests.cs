@@ -74,6 +74,7 @@ public class DeathScreenTests {
 		Battle(0);
 		Hero hero = Hero.hero;
 		Die();
+		GameObject bolt = ((ScoreScreen)Object.FindObjectOfType(typeof(ScoreScreen))).lightningBolts[0];
 		Do("tap ShieldButton", "wait 2");
 		Assert.Contains("[load] LoadScreen_Static", log);
 		Assert.Equal("CrowsLanding_night", Application.loadedLevelName);
@@ -81,6 +82,8 @@ public class DeathScreenTests {
 		Assert.Same(hero, Hero.hero);
 		Do("tap", "wait 1");
 		Die();
+		// The next death screen strikes with the same lightning prefab: a prefab is made once.
+		Assert.Same(bolt, ((ScoreScreen)Object.FindObjectOfType(typeof(ScoreScreen))).lightningBolts[0]);
 		Do("tap ShieldButton", "wait 2");
 		Assert.Equal("CrowsLanding", Application.loadedLevelName);
 	}

@@ -54,7 +54,13 @@ public class TableTests {
 
 	[Fact]
 	public void Maps_LockedUndiscoveredAndOpenMapsThenTheDaggerDropsIntoTheBattlefield() {
-		StartTable();
+		TestHost.Fresh();
+		EngineHost.log = log.Add;
+		Host.Start("BrokenTable");
+		// The dagger drops and the page turn sound only when they happen, not when the table loads.
+		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>(),
+			a => a.isPlaying && (a.clip.name == "daggerDrop" || a.clip.name == "pageTurn"));
+		TestHost.Wait(1.5f);
 		Do("tap KingTomb");
 		Assert.Contains("not ready", Shown("LockedPopupText"));
 		Do("tap BurningSands");
@@ -151,8 +157,11 @@ public class TableTests {
 
 		Do("tap Credits", "wait 1");
 		string credits = Shown("CreditsText");
+		Assert.Contains("The team", credits);
 		Assert.Contains("Helping hands", credits);
 		Assert.Contains("Our thanks go to", credits);
+		Do("tap Website");
+		Assert.Contains(log, l => l.StartsWith("[url] http"));
 		float y = GameObject.Find("CreditsText").transform.localPosition.y;
 		Do("wait 1");
 		Assert.True(GameObject.Find("CreditsText").transform.localPosition.y > y);
@@ -239,6 +248,9 @@ public class TableTests {
 		Assert.Contains("LEVEL 2", Shown("ScrollLevel"));
 		Do("wait 4");
 		Assert.Empty(Host.Look("QuestScroll"));
+		// The book's quest page lists the new quest in place of the finished one.
+		Do("tap Book", "wait 1.2", "tap Quests", "wait 1");
+		Assert.Equal(QuestLine(0), Shown("Quest1"));
 	}
 
 	[Fact]

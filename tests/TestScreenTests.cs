@@ -87,12 +87,15 @@ public class TestScreenTests {
 	public void TiledScrolling_RecyclesStripsAheadAndFKeyPlaysTheSlash() {
 		Open("TiledScrolling");
 		TiledScrollingManager manager = Find<TiledScrollingManager>();
-		// The camera follows through iTween.MoveUpdate with a time of 2.5: it lags far behind the hero.
-		TestHost.Wait(40f);
-		// Strips behind left play and others were laid 10 units on past the last one.
+		// The camera follows through iTween.MoveUpdate with a time of 2.5 (smoothed over 0.125 s):
+		// its goal is 1.5 units ahead of the walking hero, and it lags about as much, so it keeps by him.
+		TestHost.Wait(20f);
+		float camera = manager.cameraRoot.position.x;
+		Assert.InRange(camera - manager.hero.transform.position.x, -0.5f, 0.5f);
+		// Strips behind left play and others were laid 10 units on past the last one, ahead of the camera.
 		float[] xs = manager.landscapes.Where(l => l.inPlay).Select(l => l.transform.position.x).OrderBy(x => x).ToArray();
 		Assert.Equal(5, xs.Length);
-		Assert.True(xs[4] > 40f);
+		Assert.InRange(xs[4] - camera, 15f, 25f);
 		for (int i = 1; i < xs.Length; i++) Assert.Equal(10f, xs[i] - xs[i - 1], 3);
 		Host.Execute("key f");
 		Assert.True(manager.followRoot);
@@ -113,6 +116,10 @@ public class TestScreenTests {
 			Assert.InRange(p.transform.localPosition.z, -0.45f, 0.45f);
 			Assert.InRange(p.transform.localPosition.y, 0f, 0.1f);
 		}
+		// The camera goes on forwards past x 100, always over a ground.
+		TestHost.Wait(9.2f);
+		Assert.True(manager.cameraRoot.position.x > 120f);
+		Assert.Contains(manager.neargrounds, t => Mathf.Abs(t.position.x - manager.cameraRoot.position.x) <= 5f);
 	}
 
 	static List<string> Logged(System.Action run) {

@@ -12,11 +12,13 @@ public static class BattleMoves {
 	}
 
 	// Hero moves 0-2 answer single invaders, move 3 strings their actions together for a combo set.
+	// Camera curves hold shot numbers in hundredths; each follow-up action goes from the shot its
+	// move ended on back to the battle shot 0.
 	public static HeroMove[] HeroMoves() {
 		return new HeroMove[] {
-			Hero("thrust", 0, Act("stepThrust", -1, 1.5f, P.Curve(0, 1, 0.3f, 0.35f, 0.7f, 0.35f, 1, 1), P.Curve(0, 0.01f, 0.5f, 0.02f, 1, 0)), Act("slash2", -1, 0.5f, Flat(), Flat())),
-			Hero("leap", 1, Act("leap", -1, 2f, P.Curve(0, 1, 0.4f, 0.3f, 0.8f, 0.3f, 1, 1), P.Curve(0, 0.03f, 1, 0.04f)), Act("overheadSlash", -1, 0, Flat(), Flat())),
-			Hero("bash", 2, Act("shieldBash", -1, 1f, P.Curve(0, 1, 0.2f, 0.4f, 0.6f, 0.4f, 1, 1), P.Curve(0, 0.05f, 1, 0.06f)), Act("slash1", -1, 0.5f, Flat(), Flat())),
+			Hero("thrust", 0, Act("stepThrust", -1, 1.5f, P.Curve(0, 1, 0.3f, 0.35f, 0.7f, 0.35f, 1, 1), P.Curve(0, 0.01f, 0.5f, 0.02f, 1, 0)), Act("slash2", -1, 0.5f, Flat(), P.Curve(0, 0, 1, 0))),
+			Hero("leap", 1, Act("leap", -1, 2f, P.Curve(0, 1, 0.4f, 0.3f, 0.8f, 0.3f, 1, 1), P.Curve(0, 0.03f, 1, 0.04f)), Act("overheadSlash", -1, 0, Flat(), P.Curve(0, 0.04f, 1, 0))),
+			Hero("bash", 2, Act("shieldBash", -1, 1f, P.Curve(0, 1, 0.2f, 0.4f, 0.6f, 0.4f, 1, 1), P.Curve(0, 0.05f, 1, 0.06f)), Act("slash1", -1, 0.5f, Flat(), P.Curve(0, 0.06f, 1, 0))),
 			new HeroMove { moveName = "comboTriple", correspondingEnemyMove = -1, distanceFromEnemyAtStart = 2.5f, actions = new HeroMove.HeroAction[0], compoundActions = new int[] { 0, 2, 1 } },
 		};
 	}

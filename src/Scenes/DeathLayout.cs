@@ -3,6 +3,8 @@ using UnityEngine;
 // The death screens ("Deathscreen", "BurningSand_DeathScene", ...), loaded additively over the battle
 // by MainSceneCamera.LoadDeathscreen: the score screen, its lightning, music and the three buttons.
 public static class DeathLayout {
+	static GameObject bolt;
+
 	public static void Build(string sceneName) {
 		GameObject root = Make(sceneName, null);
 		root.AddComponent<Camera>();
@@ -13,9 +15,12 @@ public static class DeathLayout {
 		PlayMakerFSM fsm = root.AddComponent<PlayMakerFSM>();
 		ScoreScreen screen = root.AddComponent<ScoreScreen>();
 
-		GameObject bolt = EngineHost.NewPrefab("LightningBolt");
-		bolt.AddComponent<MeshRenderer>();
-		bolt.AddComponent<SelfDelete>().lifeSpan = 0.3f;
+		// A prefab is an asset that outlives scene loads: made once.
+		if (!bolt) {
+			bolt = EngineHost.NewPrefab("LightningBolt");
+			bolt.AddComponent<MeshRenderer>();
+			bolt.AddComponent<SelfDelete>().lifeSpan = 0.3f;
+		}
 		screen.lightningBolts = new GameObject[] { bolt };
 		screen.lightningSpawnPoint = Make("LightningSpawnPoint", root).transform;
 		screen.lightningSpawnPoint.localPosition = new Vector3(0, 5, 10);

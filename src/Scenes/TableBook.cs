@@ -8,7 +8,9 @@ public static partial class TableLayout {
 
 	static BookManager BuildBook(TableCamera table, Transform popupCamera) {
 		GameObject go = Root("BookManager");
-		go.AddComponent<AudioSource>().clip = BattleParts.Sound("pageTurn");
+		AudioSource pageTurn = go.AddComponent<AudioSource>();
+		pageTurn.clip = BattleParts.Sound("pageTurn");
+		pageTurn.playOnAwake = false;
 		BookManager book = go.AddComponent<BookManager>();
 		PlayMakerFSM fsm = go.AddComponent<PlayMakerFSM>();
 		book.bookPlaymaker = fsm;
@@ -99,10 +101,11 @@ public static partial class TableLayout {
 		pages.creditsPageLeft = Page("CreditsPage", go.transform, out e);
 		// The credits as the scene held them in English; BookPage puts the localized headings in.
 		pages.creditsPageLeft.creditsText = Text("CreditsText", e,
-			"Made by a small team\n\nDesign\nProgramming\nArt\nMusic and sound\n\n" +
+			"BRILAVIO team\n\nDesign\nProgramming\nArt\nMusic and sound\n\n" +
 			"Additional Help\nPlay testers\n\nSpecial Thanks To\nOur families and friends").transform;
 		pages.creditsPageRight = Page("CreditsPageRight", go.transform, out e);
 		Label("CreditsTitle", e, "credits");
+		Button("Website", e, book, "PelvaRenGames", "website");
 		Button("CreditsBack", e, book, "CreditsBack", "back");
 
 		book.pageBuffer = new BookPage[] { pages.titlePage, pages.mainSelectionPage, pages.questsPageLeft, pages.questsPageRight };

@@ -39,7 +39,9 @@ public static partial class TableLayout {
 			string button = (string)m[0];
 			Vector3 at = new Vector3(i % 3 * 2f, 0, i / 3 * 2f);
 			GameObject go = Obj(button + "Map", root.transform, at);
-			go.AddComponent<AudioSource>().clip = BattleParts.Sound("daggerDrop");
+			AudioSource drop = go.AddComponent<AudioSource>();
+			drop.clip = BattleParts.Sound("daggerDrop");
+			drop.playOnAwake = false;
 			MapLocation map = go.AddComponent<MapLocation>();
 			map.mapId = i;
 			map.levelForQuests = (QuestManager.Quest.QuestLevel)m[1];

@@ -170,7 +170,8 @@ public static class TestScreens {
 	static void ScrollingScene() {
 		GameObject root = Make("CameraRoot", null, Vector3.zero);
 		Make("Camera", root.transform, new Vector3(0, 2, -10)).AddComponent<Camera>();
-		root.AddComponent<AS_showMove>();
+		// The grounds are only recycled forwards: the camera never turns back.
+		root.AddComponent<AS_showMove>().xStop2 = float.PositiveInfinity;
 		Transform[] landscapes = new Transform[3];
 		for (int i = 0; i < 3; i++) landscapes[i] = Shown("Landscape" + i, null, new Vector3(i == 2 ? -10 : i * 10, 0, 100)).transform;
 		Transform[] near = Grounds("Nearground", 10);

@@ -1,6 +1,6 @@
 // Stand-in for the iTween plugin: the calls and hashtable keys the game uses. A tween is an iTween
 // component on the target that runs over time (scaled Time.deltaTime); the *Update calls move a step
-// towards their target on each call (smoothed, no easing), as in iTween.
+// towards their target on each call (smoothed over their time times 0.05, no easing), as in iTween.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,6 +15,8 @@ public class iTween : MonoBehaviour {
 	enum Kind { Move, Rotate, Shake }
 
 	static readonly List<iTween> running = new List<iTween>();
+	// The share of an *Update call's time that is its smoothing time (iTween's updateTimePercentage).
+	const float UpdateTimePercentage = 0.05f;
 
 	Kind kind;
 	Hashtable args;
@@ -41,7 +43,7 @@ public class iTween : MonoBehaviour {
 		Vector3 cur = isLocal ? t.localPosition : t.position;
 		Vector3 goal = args["position"] is Transform ? ((Transform)args["position"]).position
 			: args["position"] is Vector3 ? (Vector3)args["position"] : cur;
-		Vector3 v = SmoothDamp(cur, goal, Num(args, "time", 0.05f));
+		Vector3 v = SmoothDamp(cur, goal, Num(args, "time", 1f) * UpdateTimePercentage);
 		if (isLocal) t.localPosition = v; else t.position = v;
 	}
 
@@ -53,7 +55,7 @@ public class iTween : MonoBehaviour {
 		Vector3 goal = args["rotation"] is Transform ? ((Transform)args["rotation"]).eulerAngles
 			: args["rotation"] is Vector3 ? (Vector3)args["rotation"] : cur;
 		goal = ShortestTurn(cur, goal);
-		Vector3 v = SmoothDamp(cur, goal, Num(args, "time", 0.05f));
+		Vector3 v = SmoothDamp(cur, goal, Num(args, "time", 1f) * UpdateTimePercentage);
 		if (isLocal) t.localEulerAngles = v; else t.eulerAngles = v;
 	}
 

@@ -25,7 +25,6 @@ namespace UnityEngine
 			return Mathf.Lerp(leftValue, rightValue, (Input.mousePosition.x - position.x) / position.width);
 		}
 		public static bool Toggle(Rect position, bool value, string text) { return Pressed(position, true) ? !value : value; }
-		public static bool Button(Rect position, string text) { return false; }
 	}
 
 	public static class Gizmos
