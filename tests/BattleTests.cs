@@ -138,7 +138,7 @@ public class BattleTests {
 		SwipeGlyph(true, 5);
 		Assert.Equal(WaveManager.SwipeState.Correct, wave.swipeState);
 		Host.Execute("wait 5");
-		Assert.Equal(3, Host.Look("ShieldArrow(Clone)").Count);
+		Assert.Equal(3, Host.Look("ShieldArrow(Clone)").FindAll(l => l.StartsWith("ShieldArrow")).Count);
 		Assert.True(Until(() => wave.waveState == WaveManager.WaveState.Combat, 6));
 		Assert.Equal(1, SaveState.TotalHailsSurivived);
 		Assert.Equal(1, wave.heroHealth);
@@ -150,7 +150,7 @@ public class BattleTests {
 		Assert.True(PlayUntil(() => wave.waveState == WaveManager.WaveState.BetweenWaves, 90));
 		int reward = StatisticsManager.enemiesDefeated * 15 + SaveState.TotalHailsSurivived * 50;
 		Assert.Equal(reward, SaveState.Gold);
-		Assert.Single(Host.Look("VictoryText"));
+		Assert.Single(Host.Look("VictoryText"), l => l.StartsWith("VictoryText"));
 		int lines = Text("WaveStatsLeft").Split('|').Length;
 		Host.Execute("wait 4");
 		Assert.True(Text("WaveStatsLeft").Split('|').Length > lines);

@@ -244,7 +244,7 @@ public class TableTests {
 		Assert.Equal(2 + crosses, SaveState.CrossesCollected);
 		Assert.Equal("1", SaveState.finishedQuests[done.questId.ToString()].ToString());
 		Assert.DoesNotContain(done.questId, new[] { SaveState.ActiveQuest0, SaveState.ActiveQuest1, SaveState.ActiveQuest2 });
-		Assert.Single(Host.Look("ScrollNew"));
+		Assert.Single(Host.Look("ScrollNew"), l => l.StartsWith("ScrollNew"));
 		Assert.Contains("LEVEL 2", Shown("ScrollLevel"));
 		Do("wait 4");
 		Assert.Empty(Host.Look("QuestScroll"));

@@ -26,8 +26,8 @@ public class TestScreenTests {
 		TestHost.Frames(1);
 		Transform hero = Named("Hero").transform;
 		Animation invader = Named("Invader").animation;
-		Assert.Equal(1.25f, invader["doubleparryslash"].speed);
-		Assert.True(invader.isPlaying);
+		// look tells where each shown object is and what plays on it, at what speed.
+		Assert.Equal(new[] { "Invader (shown)", "  at (3.0, 0.0, 0.0); plays doubleparryslash at speed 1.25" }, Host.Look("Invader"));
 		TestHost.Wait(2.5f);
 		// fightingStance lasts 1 s; each time it ends the hero steps up to his root, 1 unit ahead.
 		Assert.InRange(hero.position.x, 1.9f, 2.1f);
@@ -39,14 +39,14 @@ public class TestScreenTests {
 	[Fact]
 	public void KillCam_ClipEventsSlowTheGameAndChainTheKills() {
 		Open("KillCam");
-		Animation cam = Named("KillCam").animation;
-		Assert.True(cam.IsPlaying("killAnimation0"));
+		// The camera draws nothing but shows in look by the clip that plays on it; the game speed where not 1.
+		Assert.Equal(new[] { "KillCam", "  at (0.0, 2.0, -10.0); plays killAnimation0" }, Host.Look("KillCam"));
 		TestHost.Frames(20);
-		Assert.Equal(0.25f, Time.timeScale);
+		Assert.Equal("game speed 0.25", Host.Look("").Last());
 		// 1 s of clip at quarter speed, then 0.5 s at full: the second kill shot follows the first.
 		TestHost.Wait(4.6f);
-		Assert.Equal(1f, Time.timeScale);
-		Assert.True(cam.IsPlaying("killAnimation1"));
+		Assert.DoesNotContain(Host.Look(""), l => l.StartsWith("game speed"));
+		Assert.Contains("  at (0.0, 2.0, -10.0); plays killAnimation1", Host.Look("KillCam"));
 	}
 
 	[Fact]
@@ -70,10 +70,13 @@ public class TestScreenTests {
 		Host.Execute("tap ToggleSliders");
 		Assert.True(Find<StressTestScreen>().slidersOn);
 		// Particles and props start at full.
-		Assert.Equal(2, Host.Look("Particles").Count);
+		Assert.Equal(2, Host.Look("Particles").Count(l => l.EndsWith("(shown)")));
+		// The OnGUI labels: the sliders' names and the current animation's.
+		Assert.Contains("label: CamAngle", Host.Look("label"));
+		Assert.Contains("label: fightingStance", Host.Look("label"));
 		// Enemies slider: GUI rect (60,30,400,20), y from the top; 2/3 of its width is two enemies of three.
 		Host.Execute("tap 327 728");
-		Assert.Equal(new[] { "Enemy0 (shown)", "Enemy1 (shown)" }, Host.Look("Enemy"));
+		Assert.Equal(new[] { "Enemy0 (shown)", "Enemy1 (shown)" }, Host.Look("Enemy").Where(l => !l.StartsWith(" ")));
 		// Blood rage toggle at (60,310,40,40): the camera stops drawing the background.
 		Host.Execute("tap 80 438");
 		Assert.True(Named("BloodRage").active);
@@ -129,13 +132,23 @@ public class TestScreenTests {
 		return lines;
 	}
 
+	// One drag is judged a run: each case opens the screen anew.
 	[Fact]
-	public void SwipeReader_PassesAStraightLineAndFailsAShortOne() {
+	public void SwipeReader_ADragThatTurnsPassesTheTurningPatternAndOthersFail() {
 		Open("SwipeReader");
-		Assert.Contains("succeeded swipe!", Logged(() => Host.Execute("swipe right")));
-		SwipeReader reader = Find<SwipeReader>();
-		reader.swipeState = SwipeReader.SwipeState.FirstLine;
-		// Released before the 300 pixels the reader asks for.
+		List<string> log = Logged(() => Host.Execute("swipe right down"));
+		Assert.Contains("turning!", log);
+		Assert.Equal("succeeded swipe!", log.Last());
+		// Straight on: let go where it should turn.
+		Open("SwipeReader");
+		log = Logged(() => Host.Execute("swipe right"));
+		Assert.DoesNotContain("turning!", log);
+		Assert.Equal("failed swipe!", log.Last());
+		// A wrong turn (up instead of down).
+		Open("SwipeReader");
+		Assert.Equal("failed swipe!", Logged(() => Host.Execute("swipe right up")).Last());
+		// Released before the 300 pixels the first line asks for.
+		Open("SwipeReader");
 		Assert.Contains("failed swipe!", Logged(() => {
 			for (int i = 0; i <= 4; i++) Hold(200 + 50 * i, 400, 1);
 			Input.SetPointer(new Vector3(400, 400, 0), false);
@@ -144,46 +157,19 @@ public class TestScreenTests {
 	}
 
 	[Fact]
-	public void SwipeReader_TurnsToTheNextLine() {
-		Open("SwipeReader");
-		SwipeReader reader = Find<SwipeReader>();
-		reader.currentSwipePattern = reader.swipePatterns[1];
-		List<string> log = Logged(() => {
-			for (int i = 0; i <= 7; i++) Hold(200 + 50 * i, 600, 1);
-			for (int i = 1; i <= 8; i++) Hold(550, 600 - 50 * i, 1);
-		});
-		Assert.Contains("turning!", log);
-		Assert.Equal("succeeded swipe!", log.Last(l => l.EndsWith("swipe!")));
-		// A wrong turn (up instead of down) fails.
-		reader.swipeState = SwipeReader.SwipeState.FirstLine;
-		Input.SetPointer(Vector3.zero, false);
-		TestHost.Frames(1);
-		log = Logged(() => {
-			for (int i = 0; i <= 7; i++) Hold(200 + 50 * i, 200, 1);
-			for (int i = 1; i <= 4; i++) Hold(550, 200 + 60 * i, 1);
-		});
-		Assert.Contains("failed swipe!", log);
-	}
-
-	class SwipedRecorder : MonoBehaviour {
-		public List<int> got = new List<int>();
-		void Swiped(int direction) { got.Add(direction); }
-	}
-
-	[Fact]
 	public void SwipeInput_TouchSwipeBroadcastsItsDirectionAndCursorSparksWhenStill() {
 		Open("SwipeInput");
-		SwipedRecorder recorder = Named("Cursor").AddComponent<SwipedRecorder>();
-		foreach (string dir in new[] { "up", "down", "left", "right" }) Host.Execute("swipe " + dir);
-		Assert.Equal(new List<int> { 0, 1, 2, 3 }, recorder.got);
-		ParticleEmitter sparks = Named("Cursor").particleEmitter;
-		Hold(300, 300, 30);
-		Assert.False(sparks.emit);
-		Hold(300, 300, 40);
-		Assert.True(sparks.emit);
+		foreach (string dir in new[] { "Up", "Down", "Left", "Right" }) {
+			Host.Execute("swipe " + dir);
+			Assert.Equal("Swiped: " + dir, Host.Look("Swiped")[0]);
+		}
+		Host.Execute("hold 1");
+		Assert.EndsWith("particles off", Host.Look("Cursor")[1]);
+		Host.Execute("hold 2.5");
+		Assert.EndsWith("particles emitting", Host.Look("Cursor")[1]);
 		Transform sprite = Named("CursorSprite").transform;
 		Vector3 before = sprite.localPosition;
-		Hold(350, 320, 1);
+		Hold(562, 404, 1);
 		Assert.Equal(before + new Vector3(50, 20, 0), sprite.localPosition);
 	}
 

@@ -212,7 +212,8 @@ public static class TestScreens {
 		GameObject cursor = Shown("Cursor", null, Vector3.zero);
 		SwipeReader reader = Make("SwipeReader", null, Vector3.zero).AddComponent<SwipeReader>();
 		reader.swipePatterns = new SwipePattern[] { Pattern(patterns, "Right", 330, 30), Pattern(patterns, "RightThenDown", 330, 30, 240, 300) };
-		reader.currentSwipePattern = reader.swipePatterns[0];
+		// The turning pattern: one drag right then down passes, a straight one does not.
+		reader.currentSwipePattern = reader.swipePatterns[1];
 		reader.swipeState = SwipeReader.SwipeState.FirstLine;
 		reader.waveManager = overlord.AddComponent<WaveManager>();
 		reader.cursor = cursor.AddComponent<TrailRenderer>();
@@ -228,6 +229,7 @@ public static class TestScreens {
 		cursor.AddComponent<TrailRenderer>().time = 0.5f;
 		cursor.AddComponent<ParticleEmitter>();
 		cursor.AddComponent<Cursor>().cursorObject = Shown("CursorSprite", root.transform, Vector3.zero).transform;
+		Make("Swiped", root.transform, Vector3.zero).AddComponent<SpriteText>().gameObject.AddComponent<SwipedText>();
 	}
 
 	// The battle with WaveManager.previewMove set, as a scene set it to preview the first move.

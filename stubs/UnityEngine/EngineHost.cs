@@ -79,6 +79,7 @@ namespace UnityEngine
 					foreach (Component c in go.components.ToArray())
 						if (c is Animation && ((Animation)c).enabledFlag) ((Animation)c).Advance(Time.deltaTime);
 			Broadcast("LateUpdate");
+			GUI.drawnLabels.Clear();
 			Broadcast("OnGUI");
 			RunDestroys();
 		}

@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine's immediate-mode GUI and Gizmos, not the engine. Nothing is drawn; controls
 // return the value they were given unless the pointer works them.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public class ScriptableObject : Object
@@ -12,7 +14,9 @@ namespace UnityEngine
 	public static class GUI
 	{
 		public static GUISkin skin = new GUISkin();
-		public static void Label(Rect position, string text) { }
+		// Host hook (not Unity API): the texts Label drew in the last frame.
+		public static readonly List<string> drawnLabels = new List<string>();
+		public static void Label(Rect position, string text) { drawnLabels.Add(text); }
 		// A press inside a slider drags it to the pointer; a click inside a toggle flips it (GUI y runs from the top).
 		static bool Pressed(Rect position, bool down)
 		{
