@@ -8,6 +8,7 @@ using System.Collections.Generic;
 public static partial class TableLayout {
 	static List<GameObject> roots;
 	static AudioSource tableMusic;
+	static GameObject smear;
 
 	public static void Build() {
 		roots = new List<GameObject>();
@@ -101,8 +102,11 @@ public static partial class TableLayout {
 		scroll.quest0Crosses = QuestCrosses(go.transform, 1, out scroll.quest0CrossPositions);
 		scroll.quest1Crosses = QuestCrosses(go.transform, 2, out scroll.quest1CrossPositions);
 		scroll.quest2Crosses = QuestCrosses(go.transform, 3, out scroll.quest2CrossPositions);
-		GameObject smear = EngineHost.NewPrefab("Smear");
-		Rend(smear);
+		// A prefab is an asset that outlives scene loads: made once.
+		if (!smear) {
+			smear = EngineHost.NewPrefab("Smear");
+			Rend(smear);
+		}
 		scroll.smearPrefab = smear;
 		GameObject popup = Rend("LevelUpPopup", go.transform);
 		scroll.levelUpMessage = Text("LevelUpMessage", popup.transform, "");
