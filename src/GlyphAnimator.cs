@@ -162,23 +162,23 @@ public class GlyphAnimator : MonoBehaviour {
 		totalMovementTime=t;
 		ReturnAllToRoot();
 		if(currentDir==GlyphDirection.Down){
-			downNormal.enabled=false;
-			downGlow.enabled=false;
+			downNormal.enabled=true;
+			downGlow.enabled=true;
 			downGlow.material.color=new Color(0.5f,0.5f,0.5f,1);
 		}
 		else if(currentDir==GlyphDirection.Up){
-			upNormal.enabled=false;
-			upGlow.enabled=false;
+			upNormal.enabled=true;
+			upGlow.enabled=true;
 			upGlow.material.color=new Color(0.5f,0.5f,0.5f,1);
 		}
 		else if(currentDir==GlyphDirection.Left){
-			leftNormal.enabled=false;
-			leftGlow.enabled=false;
+			leftNormal.enabled=true;
+			leftGlow.enabled=true;
 			leftGlow.material.color=new Color(0.5f,0.5f,0.5f,1);
 		}
 		else{
-			rightNormal.enabled=false;
-			rightGlow.enabled=false;
+			rightNormal.enabled=true;
+			rightGlow.enabled=true;
 			rightGlow.material.color=new Color(0.5f,0.5f,0.5f,1);
 		}
 	}

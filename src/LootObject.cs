@@ -21,6 +21,7 @@ public class LootObject : MonoBehaviour {
 	private float timeClicked;
 	private float gameTimeClicked;
 	private Vector3 positionWhenClicked;
+	private bool playedGoldFlySound;
 	
 	private static int pseudoHorizontalRes = -1;
 	
@@ -177,7 +178,8 @@ public class LootObject : MonoBehaviour {
 		// from the beginning of fadeout
 		if (Time.realtimeSinceStartup - timeClicked < 1) {
 			
-			if (message && message.Text != string.Empty) {
+			if (message && message.Text != string.Empty && !playedGoldFlySound) {
+			    playedGoldFlySound = true;
 			    SoundsAndEffects.s.audio.PlayOneShot(goldFlySound);
 			}
 			
@@ -320,6 +322,7 @@ public class LootObject : MonoBehaviour {
 		timeClicked = Time.realtimeSinceStartup;
 		gameTimeClicked = Time.time;
 		positionWhenClicked = transform.position;
+		playedGoldFlySound = false;
 		
 		ProcessReward();
 		
@@ -448,7 +451,7 @@ public class LootObject : MonoBehaviour {
 		
 	    if (objectType == QuestManager.Quest.QuestLootObject.Orb) {
 	        waveManager.playmakerEffect.SendEvent("LifeFlash");
-	        int z = Random.Range(minimumOrb, maximumOrb);
+	        int z = Random.Range(minimumOrb, maximumOrb + 1);
 	        SaveState.Gems += z;
 	        message.Text = z.ToString();
 	        return;

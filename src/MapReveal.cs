@@ -116,6 +116,7 @@ public class MapReveal : MonoBehaviour {
 		    TableSounds.s.audio.PlayOneShot(TableSounds.s.equipmentNotEnoughGold);
 		    return;
 		}
+		SaveState.Gold -= 25;
 		
 	    if (unveiledMap == "Burning Sands") {
 	        burningSands.instantEntry = true;

@@ -95,7 +95,7 @@ public class MultiGlyphAnimator : MonoBehaviour
 			}
 		}
 		
-		if(waveManager.currentSwipeType == 4 || lastGlyphSwiped == glyphGroups.Count-1)
+		if(waveManager.currentSwipeType == 4 || lastGlyphSwiped == glyphGroups.Count-1 || CurrentGlyph == null)
 		{
 		}
 		else if(waveManager.currentSwipeType == CurrentGlyph.glyphDirection)

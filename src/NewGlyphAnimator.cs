@@ -108,7 +108,7 @@ public class NewGlyphAnimator : MonoBehaviour
 			}
 		}
 		
-		if(waveManager.currentSwipeType == 4 || lastGlyphSwiped == glyphGroups.Count-1)
+		if(waveManager.currentSwipeType == 4 || lastGlyphSwiped == glyphGroups.Count-1 || CurrentGlyph == null)
 		{
 			return;
 		}
@@ -208,7 +208,7 @@ public class NewGlyphAnimator : MonoBehaviour
 				rand = directionQueue.Dequeue();
 			}
 			
-			glyphGroups.Add(new GlyphGroup(GetNewRenderer(rand, 0), GetNewRenderer(rand, 1), GetNewRenderer(rand, 2), rand));
+			glyphGroups.Add(new GlyphGroup(GetNewRenderer(rand, 0), GetNewRenderer(rand, 1), null, rand));
 			
 			glyphGroups[glyphGroups.Count-1].fail.transform.parent = transform;
 			glyphGroups[glyphGroups.Count-1].normal.transform.parent = transform;

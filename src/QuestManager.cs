@@ -237,6 +237,7 @@ public class QuestManager {
             } else {
 
                 Debug.Log("ERROR!!!" + jesus);
+                continue;
 
             }
             jesus++;

@@ -163,7 +163,7 @@ public class QuestScroll : MonoBehaviour {
 		
 		int[] previousQuestIds = new int[3];
 		for (int i = 0; i < 3; i ++) {
-			previousQuestIds[i] = QuestManager.activeQuests[i].questId;
+			previousQuestIds[i] = QuestManager.activeQuests[i] == null ? -1 : QuestManager.activeQuests[i].questId;
 		}
 		
 		QuestManager.UpdateActiveQuests();

@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 public class SaveState : MonoBehaviour
 {
@@ -592,6 +593,7 @@ public class SaveState : MonoBehaviour
         public EquipmentIndexItem(string s)
         {
             uniqueName = s;
+            seenItem = inventoryNewChecked.Contains(s);
         }
 
         public override string ToString()
@@ -641,7 +643,7 @@ public class SaveState : MonoBehaviour
                     newInventory.Add(ar[0], int.Parse(ar[3]) == 1 ? -1 : 0);
                     
                 weapons[weapons.Count-1].requiredLevel = int.Parse(ar[4]);
-                weapons[weapons.Count-1].statBonus = float.Parse(ar[5]);
+                weapons[weapons.Count-1].statBonus = float.Parse(ar[5], CultureInfo.InvariantCulture);
                 weapons[weapons.Count-1].gemCost = int.Parse(ar[6]);
                 weapons[weapons.Count-1].displayName = ar[8];
                 weapons[weapons.Count-1].damagePerBattle = int.Parse(ar[7]);
@@ -666,7 +668,7 @@ public class SaveState : MonoBehaviour
                 if (newInventoryWasEmpty || !newInventory.Contains(ar[0]))
                     newInventory.Add(ar[0], int.Parse(ar[3]) == 1 ? -1 : 0);
                 armors[armors.Count-1].requiredLevel = int.Parse(ar[4]);
-                armors[armors.Count-1].statBonus = float.Parse(ar[5]);
+                armors[armors.Count-1].statBonus = float.Parse(ar[5], CultureInfo.InvariantCulture);
                 armors[armors.Count-1].gemCost = int.Parse(ar[6]);
                 armors[armors.Count - 1].displayName = ar[8];
                 armors[armors.Count - 1].damagePerBattle = int.Parse(ar[7]);
@@ -697,7 +699,7 @@ public class SaveState : MonoBehaviour
                     newInventory.Add(ar[0], int.Parse(ar[3]) == 1 ? -1 : 0);
                     
                 helms[helms.Count-1].requiredLevel = int.Parse(ar[4]);
-                helms[helms.Count-1].statBonus = float.Parse(ar[5]);
+                helms[helms.Count-1].statBonus = float.Parse(ar[5], CultureInfo.InvariantCulture);
                 helms[helms.Count-1].gemCost = int.Parse(ar[6]);
                 helms[helms.Count - 1].displayName = ar[8];
                 helms[helms.Count - 1].damagePerBattle = int.Parse(ar[7]);
@@ -723,7 +725,7 @@ public class SaveState : MonoBehaviour
                     newInventory.Add(ar[0], int.Parse(ar[3]) == 1 ? -1 : 0);
                     
                 shields[shields.Count-1].requiredLevel = int.Parse(ar[4]);
-                shields[shields.Count-1].statBonus = float.Parse(ar[5]);
+                shields[shields.Count-1].statBonus = float.Parse(ar[5], CultureInfo.InvariantCulture);
                 shields[shields.Count-1].gemCost = int.Parse(ar[6]);
                 shields[shields.Count-1].damagePerBattle = int.Parse(ar[7]);
                 shields[shields.Count - 1].displayName = ar[8];

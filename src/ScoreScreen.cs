@@ -80,7 +80,7 @@ public class ScoreScreen : MonoBehaviour {
 		}
 		
 		if (audio && audioFadeTime != 0) {
-			audio.volume = ((1 - (Time.realtimeSinceStartup - audioFadeTime)) / 1.9f) * musicVolume;
+			audio.volume = (1 - (Time.realtimeSinceStartup - audioFadeTime) / 1.9f) * musicVolume;
 		}
 		
 	}

@@ -57,7 +57,7 @@ public class SoundObject : MonoBehaviour {
 	}
 
 	public static GameObject PlayAudioClip(AudioClip clip, Vector3 position, float volume, float pitch){
-		return PlayAudioClip(clip, position, volume, pitch, clip.length);
+		return PlayAudioClip(clip, position, volume, pitch, clip ? clip.length : 0f);
 	}
 
 	public static GameObject PlayAudioClip(AudioClip clip, Vector3 position, float volume, float pitch, float playTime){

@@ -283,7 +283,7 @@ public class StatisticsManager : MonoBehaviour
 	public void ScoreFailed()
 	{
 		if(scoreQueue.Count > 0) {
-			scoreQueue.Dequeue();
+			waveStats.score -= scoreQueue.Dequeue();
 		}
 	}
 
@@ -429,7 +429,7 @@ public class StatisticsManager : MonoBehaviour
 			} else if(qlo == QuestManager.Quest.QuestLootObject.RagePotion) {
 				SaveState.questSaveStrings["RagePotionPickedUp" + q.level.ToString()] += 1;
 			}
-			return;
+			continue;
 		}
 	}
 

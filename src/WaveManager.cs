@@ -471,6 +471,7 @@ public class WaveManager : MonoBehaviour {
                         arrowsLaunched = false;
                         secondArrowsLaunched = false;
                         breakingArrows = false;
+                        swipeState = SwipeState.Idle;
                         currentGlyph = GetRandomGlyph();
                         enemyManager.SpawnBackgroundEnemy(currentGlyph);
                         NewGlyphAnimator.glyphAnimator.shieldGlow.material.SetColor("_TintColor", Color.yellow);
@@ -897,7 +898,7 @@ public class WaveManager : MonoBehaviour {
                 enemyManager.ClearAllEnemies();
                 
                 SaveState.TotalMetersWalked += Mathf.FloorToInt(heroController.DistanceTravelled) - distanceTravelledLastLife;
-                distanceTravelledLastLife = 0;
+                distanceTravelledLastLife = Mathf.FloorToInt(heroController.DistanceTravelled);
                 InfGameCenter.i.AFromHereToThere((int)SaveState.TotalMetersWalked/10);
                 
                 if(StatisticsManager.score > SaveState.HighScore) {
@@ -1050,9 +1051,9 @@ public class WaveManager : MonoBehaviour {
         
         GlyphAnimator.glyphAnimator.FadeGlow((CurrentWave.glyphEarlyTime - (Time.time - lastBroSpawnTime)) / CurrentWave.glyphEarlyTime);
         
-        if(Time.time - lastBroSpawnTime > CurrentWave.glyphEarlyTime + CurrentWave.glyphGoodTime) {
+        if(Time.time - lastBroSpawnTime > CurrentWave.glyphEarlyTime + CurrentWave.glyphGoodTime + CurrentWave.glyphGreatTime) {
             GlyphAnimator.glyphAnimator.Blink(CurrentWave.glyphPerfectBlinkRate);
-        } else if(Time.time - lastBroSpawnTime > CurrentWave.glyphEarlyTime + CurrentWave.glyphGoodTime + CurrentWave.glyphGreatTime) {
+        } else if(Time.time - lastBroSpawnTime > CurrentWave.glyphEarlyTime + CurrentWave.glyphGoodTime) {
             GlyphAnimator.glyphAnimator.Blink(CurrentWave.glyphGreatBlinkRate);    
         } else if(Time.time - lastBroSpawnTime > CurrentWave.glyphEarlyTime) {
             GlyphAnimator.glyphAnimator.Blink(CurrentWave.glyphGoodBlinkRate);

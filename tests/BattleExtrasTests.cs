@@ -94,7 +94,10 @@ public class BattleExtrasTests {
 		Assert.Equal(gold, PlayerPrefs.GetInt("Gold"));
 		Transform hudGold = GameObject.Find("GoldText").transform;
 		float far = Vector3.Distance(chest.message.transform.position, hudGold.position);
-		Host.Execute("wait 1.8");
+		// The gold-fly sound (1 s long) plays once for the tap, not again each frame of the first second.
+		Host.Execute("wait 1.2");
+		Assert.False(SoundsAndEffects.s.audio.isPlaying);
+		Host.Execute("wait 0.6");
 		Assert.True(Vector3.Distance(chest.message.transform.position, hudGold.position) < far / 2);
 		Assert.Equal(gold.ToString(), Text("GoldText"));
 		Host.Execute("wait 0.5");

@@ -120,6 +120,8 @@ public class BattleTests {
 		Assert.True(PlayUntil(() => wave.comboMode && wave.isShowingMultiGlyph, 120));
 		List<NewGlyphAnimator.GlyphGroup> set = new List<NewGlyphAnimator.GlyphGroup>(NewGlyphAnimator.glyphAnimator.glyphGroups);
 		Assert.Equal(3, set.Count);
+		// Each glyph of a set is one copy of its template and one of its missed template; nothing else is left behind.
+		Assert.Equal(6, new List<GameObject>(EngineHost.SceneObjects()).FindAll(g => g.name.StartsWith("Glyph") && g.name.EndsWith("(Clone)")).Count);
 		int score = StatisticsManager.score, killed = StatisticsManager.enemiesDefeated;
 		Assert.Same(set[0], SwipeGlyph(true, 5));
 		Assert.Same(set[1], SwipeGlyph(true, 5));
@@ -142,6 +144,13 @@ public class BattleTests {
 		Assert.True(Until(() => wave.waveState == WaveManager.WaveState.Combat, 6));
 		Assert.Equal(1, SaveState.TotalHailsSurivived);
 		Assert.Equal(1, wave.heroHealth);
+		// The next wave's hail waits for a swipe of its own: the block does not carry over.
+		Assert.True(PlayUntil(() => wave.waveState == WaveManager.WaveState.BetweenWaves, 30));
+		Host.Execute("wait 4");
+		Host.Execute("tap");
+		Assert.True(PlayUntil(() => wave.waveState == WaveManager.WaveState.ArrowHail, 60));
+		EngineHost.Frame();
+		Assert.Equal(HeroController.ArrowBlockState.WaitingForSwipe, Find<HeroController>().arrowBlockState);
 	}
 
 	[Fact]

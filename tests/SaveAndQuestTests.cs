@@ -42,6 +42,7 @@ public class SaveAndQuestTests {
 		SaveState.HighScore = 999;
 		SaveState.MetersWalked = 12.5f;
 		SaveState.QuestsCompleted = 3;
+		Assert.False(SaveState.SeenItem(SaveState.armors[0]));   // reported new once
 		int[] quests = { SaveState.ActiveQuest0, SaveState.ActiveQuest1, SaveState.ActiveQuest2 };
 
 		TestHost.Restart();
@@ -67,12 +68,17 @@ public class SaveAndQuestTests {
 		Assert.Equal(999, SaveState.HighScore);
 		Assert.Equal(12.5f, SaveState.MetersWalked);
 		Assert.Equal(3, SaveState.QuestsCompleted);
+		Assert.True(SaveState.SeenItem(SaveState.armors[0]));
 		Assert.Equal(quests, QuestManager.activeQuests.Select(q => q.questId).ToArray());
 	}
 
 	[Fact]
 	public void Saving_InventoryAndTextsLoadFromTheirFiles() {
-		NewRun();
+		// The table's numbers read the same on a device whose decimal separator is a comma.
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try { NewRun(); }
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 		Assert.Equal(new[] { 4, 7, 4, 4 }, new[] { SaveState.weapons.Count, SaveState.armors.Count, SaveState.helms.Count, SaveState.shields.Count });
 		SaveState.EquipmentIndexItem start = SaveState.weapons[0], broad = SaveState.weapons[1];
 		Assert.Equal(2, start.ItemOwned);

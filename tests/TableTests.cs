@@ -228,6 +228,10 @@ public class TableTests {
 		StartTable("CrossesCollected", 2, "LevelLoop", 2);
 		TestHost.Wait(6f);
 		Assert.Empty(Host.Look("QuestScroll"));   // nothing finished: the scroll just leaves
+		QuestManager.activeQuests[2] = null;        // a slot left empty, as Init leaves one when no quest is left
+		Do("load BrokenTable", "wait 7.5");
+		Assert.Empty(Host.Look("QuestScroll"));   // the scroll fills the slot and leaves
+		Assert.NotNull(QuestManager.activeQuests[2]);
 		QuestManager.Quest done = QuestManager.activeQuests[0];
 		done.completed = true;                      // what the battle's StatisticsManager does
 		int crosses = done.crossReward;

@@ -200,6 +200,9 @@ public class TestScreenTests {
 		GlyphAnimator g = GlyphAnimator.glyphAnimator;
 		Renderer[] fails = { g.upFail, g.downFail, g.leftFail, g.rightFail };
 		Assert.True(fails[wave.currentGlyph].enabled);
+		// A glyph set going shows its direction's glyph and glow.
+		g.Initialize(GlyphAnimator.GlyphDirection.Left, 1f);
+		Assert.True(g.leftNormal.enabled && g.leftGlow.enabled);
 	}
 
 	[Fact]
