@@ -877,7 +877,7 @@ public class WaveManager : MonoBehaviour {
                 isShowingMultiGlyph = false;
                 NewGlyphAnimator.glyphAnimator.Cancel();
                 ((FindObjectOfType(typeof(BattleMusic))) as BattleMusic).isDead = true;
-                QuestManager.WalkedMeters(Mathf.FloorToInt(heroController.DistanceTravelled));
+                QuestManager.WalkedMeters(Mathf.FloorToInt(heroController.DistanceTravelled) - distanceTravelledLastLife);
                 StatisticsManager.heroDead = true;
                 waveState = WaveState.HeroDeath;
                 InfGameCenter.i.UpdateLeaderboards(StatisticsManager.score,Mathf.FloorToInt(heroController.DistanceTravelled),
