@@ -1,4 +1,4 @@
-// Loot, resurrection, head start, quests and achievements in a battle (issue 4): the battlefield loaded
+// Loot, resurrection, head start, quests and achievements in a battle: the battlefield loaded
 // through the game's SceneLoader and played through the host; the tests read what the game's objects hold.
 using System;
 using System.Collections.Generic;

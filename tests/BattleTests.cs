@@ -1,4 +1,4 @@
-// The battle (issue 3): the battlefield scene loaded through the game's SceneLoader and played through the host,
+// The battle: the battlefield scene loaded through the game's SceneLoader and played through the host,
 // as a player types it: frames, swipes, taps; the tests read what the game's objects hold.
 using System;
 using System.Collections.Generic;

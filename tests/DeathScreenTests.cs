@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 5: the death screen and the load screen, played as the host does.
+// The death screen and the load screen, played as the host does.
 public class DeathScreenTests {
 	List<string> log = new List<string>();
 

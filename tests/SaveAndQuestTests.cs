@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 2: saving, quests, equipment durability, map records, word wrap.
+// Saving, quests, equipment durability, map records, word wrap.
 public class SaveAndQuestTests {
 	static void NewRun() {
 		TestHost.Fresh();

@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Issue 7: the table (maps, map reveal, the book, the quest scroll, restore purchases), played as the host does.
+// The table (maps, map reveal, the book, the quest scroll, restore purchases), played as the host does.
 public class TableTests {
 	List<string> log = new List<string>();
 

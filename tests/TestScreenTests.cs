@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 6: the code's test screens, its input variants and the editor helpers.
+// The code's test screens, its input variants and the editor helpers.
 public class TestScreenTests {
 	static T Find<T>() where T : Component { return (T)Object.FindObjectOfType(typeof(T)); }
 
