@@ -277,7 +277,7 @@ public class MapLocation : MonoBehaviour
 
     public void DaggerDropped()
     {
-        LoadScreen.sceneToLoad = ((!tableCamera.candleLightOn) ? nightSceneName : sceneName);
+        LoadScreen.sceneToLoad = !tableCamera.candleLightOn ? nightSceneName : sceneName;
         QuestManager.nightMode = !tableCamera.candleLightOn;
         QuestManager.currentLevel = levelForQuests;
         FlurryBinding.endTimedEvent("World Map");

@@ -354,7 +354,7 @@ public class NewGlyphAnimator : MonoBehaviour
 			if(normalMode)// Successful Glyph
 			{
 				normal.enabled = true;
-				((Renderer)particles.burst).particleEmitter.emit = false;
+				particles.burst.particleEmitter.emit = false;
 			}
 			else
 			{
@@ -362,7 +362,7 @@ public class NewGlyphAnimator : MonoBehaviour
 			}
 			
 			hitTime = Time.realtimeSinceStartup;
-			((Renderer)particles.burst).particleEmitter.emit = false;
+			particles.burst.particleEmitter.emit = false;
 		}
 		
 		public void Tick()

@@ -82,7 +82,7 @@ public class QuestScroll : MonoBehaviour {
 		
 		InitializeBottomCrosses();
 		
-		((Component)((Component)levelUpMessage).transform.parent).gameObject.SetActiveRecursively(false);
+		levelUpMessage.transform.parent.gameObject.SetActiveRecursively(false);
 		
 		SaveState.SaveQuestSaveStrings();
 		
@@ -221,7 +221,7 @@ public class QuestScroll : MonoBehaviour {
 	IEnumerator LevelUp() {
 		audio.PlayOneShot(levelUp);
 		confirmed = false;
-		((Component)((Component)levelUpMessage).transform.parent).gameObject.SetActiveRecursively(true);
+		levelUpMessage.transform.parent.gameObject.SetActiveRecursively(true);
 		int playerLevel = QuestManager.CurrentPlayerLevel;
 		int reward = 0;
 		int gemReward = 0;
@@ -239,7 +239,7 @@ public class QuestScroll : MonoBehaviour {
 		LevelUpText();
 		
 		while (!confirmed) yield return 0;
-		((Component)((Component)levelUpMessage).transform.parent).gameObject.SetActiveRecursively(false);
+		levelUpMessage.transform.parent.gameObject.SetActiveRecursively(false);
 		yield return 0;
 	}
 	

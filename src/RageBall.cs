@@ -14,7 +14,7 @@ public class RageBall : MonoBehaviour
 	
 	private void Start()
 	{
-		mainCamera = ((MainSceneCamera)(FindObjectOfType(typeof(MainSceneCamera)) as MainSceneCamera)).camera;
+		mainCamera = (FindObjectOfType(typeof(MainSceneCamera)) as MainSceneCamera).camera;
 		
 		particleRenderer = GetComponent<ParticleRenderer>();
 		

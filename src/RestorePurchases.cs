@@ -53,26 +53,26 @@ public class RestorePurchases : MonoBehaviour
 	}
 	void RestoreButton()
 	{
-		UIManager.instance.uiCameras[0].camera = ((Component) confirmButton.transform.parent.parent).camera;
-		((Component) confirmButton.transform.parent).gameObject.SetActiveRecursively(true);
+		UIManager.instance.uiCameras[0].camera = confirmButton.transform.parent.parent.camera;
+		confirmButton.transform.parent.gameObject.SetActiveRecursively(true);
 		confirmButton.SetActiveRecursively(false);
 		restoreText.Text = SaveState.txt["attemptRestore"];
 		StoreKitBinding.restoreCompletedTransactions();
-		((Component)MapLocation.tableCamera.bookBackButton).gameObject.SetActiveRecursively(false);
-		((Component)TableSounds.s).audio.PlayOneShot(TableSounds.s.equipmentBackButton);
+		MapLocation.tableCamera.bookBackButton.gameObject.SetActiveRecursively(false);
+		TableSounds.s.audio.PlayOneShot(TableSounds.s.equipmentBackButton);
 	}
 	void RestoreConfirm()
 	{
-		UIManager.instance.uiCameras[0].camera = ((Component) MapLocation.tableCamera).camera;
-		((Component) confirmButton.transform.parent).gameObject.SetActiveRecursively(false);
-		((Component)MapLocation.tableCamera.bookBackButton).gameObject.SetActiveRecursively(true);
+		UIManager.instance.uiCameras[0].camera = MapLocation.tableCamera.camera;
+		confirmButton.transform.parent.gameObject.SetActiveRecursively(false);
+		MapLocation.tableCamera.bookBackButton.gameObject.SetActiveRecursively(true);
 	}
 	void ReenableHelpPopups()
 	{
 		SaveState.SeenEquipmentTutorial = false;
 		SaveState.SeenGameTutorial = false;
 		SaveState.SeenMenuTutorial = false;
-		((Component)TableSounds.s).audio.PlayOneShot(TableSounds.s.equipmentBackButton);
+		TableSounds.s.audio.PlayOneShot(TableSounds.s.equipmentBackButton);
 	}
 	void purchaseUpdatesRequestSuccessfulEvent(List<string> revokedSkus, List<AmazonReceipt> receipts)
 	{

@@ -148,7 +148,7 @@ public class WaveManager : MonoBehaviour {
         rageEffect.transform.parent = heroRoot.transform;
         rageEffect.transform.localPosition = Vector3.zero;
         playmakerEffect = GameObject.Find("PlaymakerEffect").GetComponent<PlayMakerFSM>();
-        ((FindObjectOfType(typeof(BattleMusic))) as BattleMusic).Reset();
+        (FindObjectOfType(typeof(BattleMusic)) as BattleMusic).Reset();
         mainSceneCamera = FindObjectOfType(typeof(MainSceneCamera)) as MainSceneCamera;
         shakeMe = mainSceneCamera.transform.parent;
 
@@ -876,7 +876,7 @@ public class WaveManager : MonoBehaviour {
             if(heroHealth == 0) {
                 isShowingMultiGlyph = false;
                 NewGlyphAnimator.glyphAnimator.Cancel();
-                ((FindObjectOfType(typeof(BattleMusic))) as BattleMusic).isDead = true;
+                (FindObjectOfType(typeof(BattleMusic)) as BattleMusic).isDead = true;
                 QuestManager.WalkedMeters(Mathf.FloorToInt(heroController.DistanceTravelled) - distanceTravelledLastLife);
                 StatisticsManager.heroDead = true;
                 waveState = WaveState.HeroDeath;
@@ -966,7 +966,7 @@ public class WaveManager : MonoBehaviour {
         resurrectionPartOne.EmitAllAnyDevice(true);
         Invoke("ResurrectPartTwo",partTwoDelay);
         Hero.hero.audio.PlayOneShot(resurrectionSound);
-        ((FindObjectOfType(typeof(BattleMusic))) as BattleMusic).Reset();
+        (FindObjectOfType(typeof(BattleMusic)) as BattleMusic).Reset();
     }
     
     public void ResurrectPartTwo() {
@@ -1173,7 +1173,7 @@ public class WaveManager : MonoBehaviour {
     
     public void SpawnLightningBolt() {
         Instantiate(lightningBolts[UnityEngine.Random.Range(0,lightningBolts.Length)],
-            new Vector3(((Transform)Hero.hero.transform).position.x + UnityEngine.Random.Range(-15f,20f),25f,62.5f) ,Quaternion.identity);
+            new Vector3(Hero.hero.transform.position.x + UnityEngine.Random.Range(-15f,20f),25f,62.5f) ,Quaternion.identity);
     }
     
     
