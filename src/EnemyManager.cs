@@ -161,7 +161,6 @@ public class EnemyManager : MonoBehaviour
 	{
 		if ((moveList.Length <= moveToDelete) || (moveToDelete < 0))
 			return;
-		string deletedMove = moveList[moveToDelete].moveName;
 		List<EnemyMove> tempInventory = new List<EnemyMove>();
 		foreach (EnemyMove move in moveList)
 			tempInventory.Add(move);
@@ -182,7 +181,6 @@ public class EnemyManager : MonoBehaviour
 	{
 		if ((multiMoveList.Length <= comboMoveToDelete) || (comboMoveToDelete < 0))
 			return;
-		string deletedMove = multiMoveList[comboMoveToDelete].referenceName;
 		List<EnemyMove.MultiMoveSet> tempInventory = new List<EnemyMove.MultiMoveSet>();
 		foreach (EnemyMove.MultiMoveSet move in multiMoveList)
 			tempInventory.Add(move);

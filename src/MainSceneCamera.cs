@@ -57,9 +57,6 @@ public class MainSceneCamera : MonoBehaviour {
 	
 	void Update() {
         
-        float[] originalCullDistances = new float[32];
-		originalCullDistances = camera.layerCullDistances;
-		
 		if (drawBackground) {
 			camera.cullingMask = -1; // everything
 			if (bloodRage.active) {

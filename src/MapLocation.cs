@@ -97,23 +97,15 @@ public class MapLocation : MonoBehaviour
             infoText = string.Empty;
             if (!isLocked)
             {
-                string text = levelForQuests.ToString();
-                MapLocation mapLocation = this;
-                string text2 = mapLocation.infoText;
-                mapLocation.infoText = text2 + "\n" + SaveState.txt["longestDistance"] + " " +
-                                       P31Prefs.GetInt("MaxDistance" + text) + "m";
-                mapLocation = this;
-                text2 = mapLocation.infoText;
-                mapLocation.infoText = text2 + "\n" + SaveState.txt["mostEnemiesKilled"] + " " +
-                                       P31Prefs.GetInt("MostEnemiesKilled" + text);
-                mapLocation = this;
-                text2 = mapLocation.infoText;
-                mapLocation.infoText = text2 + "\n" + SaveState.txt["longestTimeAlive"] + " " +
-                                       WaveManager.SecondsToTime(P31Prefs.GetInt("LongestTime" + text));
-                mapLocation = this;
-                text2 = mapLocation.infoText;
-                mapLocation.infoText = text2 + "\n" + SaveState.txt["highScore"] + " " +
-                                       P31Prefs.GetInt("HighScore" + text);
+                string mapKey = levelForQuests.ToString();
+                infoText += "\n" + SaveState.txt["longestDistance"] + " " +
+                            P31Prefs.GetInt("MaxDistance" + mapKey) + "m";
+                infoText += "\n" + SaveState.txt["mostEnemiesKilled"] + " " +
+                            P31Prefs.GetInt("MostEnemiesKilled" + mapKey);
+                infoText += "\n" + SaveState.txt["longestTimeAlive"] + " " +
+                            WaveManager.SecondsToTime(P31Prefs.GetInt("LongestTime" + mapKey));
+                infoText += "\n" + SaveState.txt["highScore"] + " " +
+                            P31Prefs.GetInt("HighScore" + mapKey);
             }
 
             mapHudInfo.gameObject.SetActiveRecursively(true);

@@ -65,14 +65,14 @@ public class SoundsAndEffects : MonoBehaviour {
 						metalSparkPrefab,
 						spawnPoint.position,
 						spawnPoint.rotation
-					) as GameObject;;
+					) as GameObject;
 			} else {
 				newObject =
 					Instantiate(
 						blankAudioPrefab,
 						spawnPoint.position,
 						spawnPoint.rotation
-					) as GameObject;;
+					) as GameObject;
 			}
 		}
 		

@@ -154,7 +154,7 @@ public class WaveManager : MonoBehaviour {
 
         hudCamera.GetComponent<UIManager>().uiCameras[1].camera = mainSceneCamera.camera;
 
-        onDeathFsm = mainSceneCamera.GetComponent<PlayMakerFSM>();;
+        onDeathFsm = mainSceneCamera.GetComponent<PlayMakerFSM>();
 
         hudCamera.transform.parent = null;        
         levelLoadFrame = Time.frameCount;

@@ -97,10 +97,8 @@ namespace UnityEngine
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public float fieldOfView = 60f;
 		public int cullingMask = -1;
-		float[] cullDistances = new float[32];
 
 		public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
-		public float[] layerCullDistances { get { return (float[])cullDistances.Clone(); } set { cullDistances = (float[])value.Clone(); } }
 
 		// Screen pixels (x, y) of a point seen through this perspective camera, and its distance in front (z).
 		public Vector3 WorldToScreenPoint(Vector3 position)
@@ -115,7 +113,7 @@ namespace UnityEngine
 		internal override void CopyTo(Component clone)
 		{
 			Camera k = (Camera)clone;
-			k.rect = rect; k.fieldOfView = fieldOfView; k.cullingMask = cullingMask; k.cullDistances = (float[])cullDistances.Clone();
+			k.rect = rect; k.fieldOfView = fieldOfView; k.cullingMask = cullingMask;
 		}
 	}
 
