@@ -241,8 +241,8 @@ public class Enemy : MonoBehaviour
 	
 	public void SetShieldRotation( int rotation)
 	{
-		bool scale = (transform.localScale.x < 0);
-		if (!scale)
+		bool inverted = (transform.localScale.x < 0);
+		if (!inverted)
 		{
 			if (rotation == 0)
 				shield.transform.localEulerAngles = new Vector3(75.22773f, 238.6986f, 148.6313f);

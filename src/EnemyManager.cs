@@ -161,13 +161,13 @@ public class EnemyManager : MonoBehaviour
 	{
 		if ((moveList.Length <= moveToDelete) || (moveToDelete < 0))
 			return;
-		List<EnemyMove> tempInventory = new List<EnemyMove>();
+		List<EnemyMove> remainingMoves = new List<EnemyMove>();
 		foreach (EnemyMove move in moveList)
-			tempInventory.Add(move);
-		tempInventory.Remove(moveList[moveToDelete]);
-		moveList = new EnemyMove[tempInventory.Count];
-		for (int i = 0; i < tempInventory.Count; i++)
-			moveList[i] = tempInventory[i];
+			remainingMoves.Add(move);
+		remainingMoves.Remove(moveList[moveToDelete]);
+		moveList = new EnemyMove[remainingMoves.Count];
+		for (int i = 0; i < remainingMoves.Count; i++)
+			moveList[i] = remainingMoves[i];
 	}
 	
 	public string EditorGetMoveName()
@@ -181,13 +181,13 @@ public class EnemyManager : MonoBehaviour
 	{
 		if ((multiMoveList.Length <= comboMoveToDelete) || (comboMoveToDelete < 0))
 			return;
-		List<EnemyMove.MultiMoveSet> tempInventory = new List<EnemyMove.MultiMoveSet>();
+		List<EnemyMove.MultiMoveSet> remainingMoves = new List<EnemyMove.MultiMoveSet>();
 		foreach (EnemyMove.MultiMoveSet move in multiMoveList)
-			tempInventory.Add(move);
-		tempInventory.Remove(multiMoveList[comboMoveToDelete]);
-		multiMoveList = new EnemyMove.MultiMoveSet[tempInventory.Count];
-		for (int i = 0; i < tempInventory.Count; i++)
-			multiMoveList[i] = tempInventory[i];
+			remainingMoves.Add(move);
+		remainingMoves.Remove(multiMoveList[comboMoveToDelete]);
+		multiMoveList = new EnemyMove.MultiMoveSet[remainingMoves.Count];
+		for (int i = 0; i < remainingMoves.Count; i++)
+			multiMoveList[i] = remainingMoves[i];
 	}
 	
 	public string EditorGetComboMoveName()

@@ -5,7 +5,7 @@ public class HudBar : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		mainSceneCamera = (FindObjectOfType(typeof(MainSceneCamera)) as MainSceneCamera).camera;
-		float desiredRatio=1.3333334f;
+		float desiredRatio=4f/3f;
 		float ratio = (float)Screen.width / (float)Screen.height;
 		float scale = ratio / desiredRatio;
 		transform.localScale = Vector3.one * scale;

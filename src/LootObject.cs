@@ -443,7 +443,7 @@ public class LootObject : MonoBehaviour {
 		        
 	        } else if (objectType == QuestManager.Quest.QuestLootObject.RagePotion) {
 	            waveManager.playmakerEffect.SendEvent("LifeFlash");
-		        StatisticsManager.statisticsManager.AddRage(5.555555E+06F);
+		        StatisticsManager.statisticsManager.AddRage(5555555f);
 	            return;
 	        }
 		
@@ -451,24 +451,24 @@ public class LootObject : MonoBehaviour {
 		
 	    if (objectType == QuestManager.Quest.QuestLootObject.Orb) {
 	        waveManager.playmakerEffect.SendEvent("LifeFlash");
-	        int z = Random.Range(minimumOrb, maximumOrb + 1);
-	        SaveState.Gems += z;
-	        message.Text = z.ToString();
+	        int gems = Random.Range(minimumOrb, maximumOrb + 1);
+	        SaveState.Gems += gems;
+	        message.Text = gems.ToString();
 	        return;
 	    }
 	    else {
 		    if (!isCrow) {
 		        InfGameCenter.i.AShiny();
 		    }
-		    int q = Mathf.RoundToInt(Random.Range(minumumGold, maximumGold + 1) * goldMultiplier);
+		    int gold = Mathf.RoundToInt(Random.Range(minumumGold, maximumGold + 1) * goldMultiplier);
 		    
         
-    		message.Text = q.ToString();
+    		message.Text = gold.ToString();
     		
-	    	SaveState.Gold += q;
-    		StatisticsManager.goldLooted += q;
+	    	SaveState.Gold += gold;
+    		StatisticsManager.goldLooted += gold;
     		
-	    	SaveState.TotalCoinsLooted += q;
+	    	SaveState.TotalCoinsLooted += gold;
 	    	if (SaveState.TotalCoinsLooted >= 5000) {
 	    	    InfGameCenter.i.AKingsTreasure();
 	    	}

@@ -60,7 +60,7 @@ public class QuestManager {
         for(int i=0;i<18;i++) {
             reader.ReadLine();
         }
-        int jesus = 0;
+        int questId = 0;
         string line;
         while ((line = reader.ReadLine()) != null) {
 
@@ -76,7 +76,7 @@ public class QuestManager {
                     int.Parse(lineblobs[4]),
                     int.Parse(lineblobs[5]),
                     lineblobs[6],
-                    jesus
+                    questId
                     );
                 questDatabase.Add(quest);
 
@@ -90,7 +90,7 @@ public class QuestManager {
                     int.Parse(lineblobs[4]),
                     int.Parse(lineblobs[5]),
                     lineblobs[6],
-                    jesus
+                    questId
                 );
                 questDatabase.Add(quest);
 
@@ -104,7 +104,7 @@ public class QuestManager {
                     int.Parse(lineblobs[4]),
                     int.Parse(lineblobs[5]),
                     lineblobs[6],
-                    jesus
+                    questId
                 );
                 questDatabase.Add(quest);
 
@@ -118,7 +118,7 @@ public class QuestManager {
                     int.Parse(lineblobs[4]),
                     int.Parse(lineblobs[5]),
                     lineblobs[6],
-                    jesus
+                    questId
                 );
                 questDatabase.Add(quest);
 
@@ -132,7 +132,7 @@ public class QuestManager {
                     int.Parse(lineblobs[4]),
                     int.Parse(lineblobs[5]),
                     lineblobs[6],
-                    jesus
+                    questId
                 );
                 questDatabase.Add(quest);
 
@@ -146,7 +146,7 @@ public class QuestManager {
                     int.Parse(lineblobs[4]),
                     int.Parse(lineblobs[5]),
                     lineblobs[6],
-                    jesus
+                    questId
                 );
                 questDatabase.Add(quest);
 
@@ -160,7 +160,7 @@ public class QuestManager {
                     int.Parse(lineblobs[4]),
                     int.Parse(lineblobs[5]),
                     lineblobs[6],
-                    jesus
+                    questId
                 );
                 questDatabase.Add(quest);
 
@@ -174,7 +174,7 @@ public class QuestManager {
                     int.Parse(lineblobs[4]),
                     int.Parse(lineblobs[5]),
                     lineblobs[6],
-                    jesus
+                    questId
                 );
                 questDatabase.Add(quest);
 
@@ -188,7 +188,7 @@ public class QuestManager {
                     int.Parse(lineblobs[4]),
                     int.Parse(lineblobs[5]),
                     lineblobs[6],
-                    jesus
+                    questId
                 );
                 questDatabase.Add(quest);
 
@@ -202,7 +202,7 @@ public class QuestManager {
                     int.Parse(lineblobs[4]),
                     int.Parse(lineblobs[5]),
                     lineblobs[6],
-                    jesus
+                    questId
                 );
                 questDatabase.Add(quest);
 
@@ -216,7 +216,7 @@ public class QuestManager {
                     int.Parse(lineblobs[4]),
                     int.Parse(lineblobs[5]),
                     lineblobs[6],
-                    jesus
+                    questId
                 );
                 questDatabase.Add(quest);
 
@@ -230,17 +230,17 @@ public class QuestManager {
                     int.Parse(lineblobs[4]),
                     int.Parse(lineblobs[5]),
                     lineblobs[6],
-                    jesus
+                    questId
                 );
                 questDatabase.Add(quest);
 
             } else {
 
-                Debug.Log("ERROR!!!" + jesus);
+                Debug.Log("ERROR!!!" + questId);
                 continue;
 
             }
-            jesus++;
+            questId++;
         }
     }
 
@@ -253,19 +253,19 @@ public class QuestManager {
 
         reader.ReadLine();
         string line;
-        int jesus = 1;
+        int levelNumber = 1;
         while ((line = reader.ReadLine()) != null) {
             string [] lineblobs = line.Split(new char[] {','});
             int crossTotal = TotalCrossesUpToCurrentLevel();
             PlayerLevel level = new PlayerLevel();
-            level.level = jesus;
+            level.level = levelNumber;
             level.crossRequirement = int.Parse(lineblobs[1]);
             level.totalCrossRequirement = crossTotal;
             level.reward = int.Parse(lineblobs[2]);
             level.gemReward = int.Parse(lineblobs[3]);
             level.title = lineblobs[4];
             playerLevels.Add(level);
-            jesus++;
+            levelNumber++;
         }
         totalCrossesInGame = TotalCrossesUpToCurrentLevel(); // Sum crosses in a playthrough
     }

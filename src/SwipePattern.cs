@@ -15,15 +15,15 @@ public class SwipePattern : MonoBehaviour
 	
 	public static bool IsInsideAngleBounds(SwipeLine line, Vector2 a, Vector2 b)
 	{
-		float num = Mathf.Atan2(b.y - a.y, b.x - a.x) * 57.29578f;
-		if (num < 0f)
+		float angle = Mathf.Atan2(b.y - a.y, b.x - a.x) * Mathf.Rad2Deg;
+		if (angle < 0f)
 		{
-			num += 360f;
+			angle += 360f;
 		}
 		if (line.minimumAngle > line.maximumAngle)
 		{
-			return (num >= line.minimumAngle && num < 360f) || (num >= 0f && num <= line.maximumAngle);
+			return (angle >= line.minimumAngle && angle < 360f) || (angle >= 0f && angle <= line.maximumAngle);
 		}
-		return num >= line.minimumAngle && num <= line.maximumAngle;
+		return angle >= line.minimumAngle && angle <= line.maximumAngle;
 	}
 }
