@@ -95,12 +95,12 @@ public class MultiGlyphAnimator : MonoBehaviour
 			}
 		}
 		
-		if(waveManager.currentSwipeType == 4 || lastGlyphSwiped == glyphGroups.Count-1 || CurrentGlyph == null)
+		if(waveManager.currentSwipeType == (int)InputManager.SwipeType.None || lastGlyphSwiped == glyphGroups.Count-1 || CurrentGlyph == null)
 		{
 		}
 		else if(waveManager.currentSwipeType == CurrentGlyph.glyphDirection)
 		{
-			waveManager.currentSwipeType = 4;
+			waveManager.currentSwipeType = (int)InputManager.SwipeType.None;
 			CurrentGlyph.SetDisplayMode(2);
 			
 			StatisticsManager.statisticsManager.Scored();
@@ -117,7 +117,7 @@ public class MultiGlyphAnimator : MonoBehaviour
 		}
 		else
 		{
-			waveManager.currentSwipeType = 4;
+			waveManager.currentSwipeType = (int)InputManager.SwipeType.None;
 			
 			CurrentGlyph.SetDisplayMode(1);
 			StatisticsManager.statisticsManager.ScoreFailed();

@@ -84,7 +84,7 @@ public class NewGlyphAnimator : MonoBehaviour
 		
 		if(glyphGroups.Count == 0 || CurrentGlyph == null)
 		{
-			waveManager.currentSwipeType = 4;
+			waveManager.currentSwipeType = (int)InputManager.SwipeType.None;
 			return;
 		}
 		
@@ -108,13 +108,13 @@ public class NewGlyphAnimator : MonoBehaviour
 			}
 		}
 		
-		if(waveManager.currentSwipeType == 4 || lastGlyphSwiped == glyphGroups.Count-1 || CurrentGlyph == null)
+		if(waveManager.currentSwipeType == (int)InputManager.SwipeType.None || lastGlyphSwiped == glyphGroups.Count-1 || CurrentGlyph == null)
 		{
 			return;
 		}
 		else if(waveManager.currentSwipeType == CurrentGlyph.glyphDirection)
 		{	
-			waveManager.currentSwipeType = 4;
+			waveManager.currentSwipeType = (int)InputManager.SwipeType.None;
 			GlyphGroup tmp = CurrentGlyph;
 			waveManager.PerfectSwipe();
 			lastGlyphSwiped++;
@@ -127,7 +127,7 @@ public class NewGlyphAnimator : MonoBehaviour
 		}
 		else
 		{
-			waveManager.currentSwipeType = 4;
+			waveManager.currentSwipeType = (int)InputManager.SwipeType.None;
 			
 			CurrentGlyph.SetDisplayMode(false);
 			StatisticsManager.statisticsManager.ScoreFailed();

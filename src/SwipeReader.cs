@@ -41,7 +41,7 @@ public class SwipeReader : MonoBehaviour
 	
 	void Update ()
     {
-        waveManager.currentSwipeType = 4;
+        waveManager.currentSwipeType = (int)InputManager.SwipeType.None;
         if (swiping)
         {
             swipeDuration += Time.deltaTime;

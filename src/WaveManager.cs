@@ -97,7 +97,7 @@ public class WaveManager : MonoBehaviour {
     public int comboMoveToDelete = 0;//editor scripting
 	
 	
-	[NonSerialized] public int currentSwipeType = 4;
+	[NonSerialized] public int currentSwipeType = (int)InputManager.SwipeType.None;
     
     [NonSerialized]
     public SwipeState swipeState;
